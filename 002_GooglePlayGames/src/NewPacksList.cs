@@ -1,0 +1,31 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class NewPacksList : MonoBehaviour {
+
+    string m_ConnectionText = "TestConnection.txt";
+    string m_FileName = "PackDisplayNames.txt";
+    string StoreURL = "https://content.example/ipadcontent/monstermadness/";
+
+    void Start() {
+    }
+
+    void Update() {
+    }
+
+    /// <summary>
+    /// Reads the pack list only when the test file's text equals "We Connected" exactly.
+    /// </summary>
+    IEnumerator GetPackList() {
+        WWW TestConnection = new WWW(StoreURL + m_ConnectionText);
+        yield return TestConnection;
+        if(TestConnection.text == "We Connected") {
+            // This request uses the bare file name without StoreURL.
+            WWW FileToLoad = new WWW(m_FileName);
+            yield return FileToLoad;
+            if(UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer) {
+            }
+        }
+    }
+}
