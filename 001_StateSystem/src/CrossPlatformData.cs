@@ -305,5 +305,6 @@ public class CrossPlatformData : MonoBehaviour
         Game,
         
         Player,
+        LOCAL, PREFS, Current, eMetadata,
     };
 }

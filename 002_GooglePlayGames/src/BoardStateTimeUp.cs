@@ -89,7 +89,7 @@ public class BoardStateTimeUp : BoardStateBase
 		// Waits the clip length minus two seconds, so the pop comes before the clip ends; a clip
 		// shorter than three seconds leaves a zero or negative wait.
 		yield return new WaitForSeconds( m_GenericTextbox.animation.GetClip( t_animation ).length-2 );
-		m_StateMachine.SetState( "BoardStateTimeUp", StateSystem.StateAction.POP );
+		m_StateMachine.SetState( "BoardStateTimeUp", StateSystem.StateAction.Pop );
 	}
 
 }

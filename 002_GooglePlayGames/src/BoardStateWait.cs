@@ -54,6 +54,6 @@ public class BoardStateWait : BoardStateBase
 	{
 		// Disarms the timer before the change so OnTimeOut cannot fire twice.
 		m_fTimeOutTimer = -1;
-		m_StateMachine.SetState( "BoardStateRise", StateAction.CHANGE);
+		m_StateMachine.SetState( "BoardStateRise", StateAction.Change);
 	}
 }

@@ -188,6 +188,6 @@ public class BoardStateWinRound : BoardStateBase
 	//------------------------------------------------
 	private void SetUpNextRound()
 	{
-		m_StateMachine.SetState( "BoardStateWinRound", StateAction.POP );
+		m_StateMachine.SetState( "BoardStateWinRound", StateAction.Pop );
 	}
 }

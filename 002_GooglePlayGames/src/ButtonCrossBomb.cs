@@ -36,14 +36,14 @@ public class ButtonCrossBomb : MonoBehaviour {
 	void CrossBombClicked()
 	{
 		m_Notification.PostNotification(null, "CrossBombSelected");
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f, false, false, false,false);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f, false, false, false,false);
 		m_CrossBombText.SetActiveRecursively(true);
 	}
 	
 	void CrossUnselected()
 	{
 		m_Notification.PostNotification(null, "CrossBombFinished");
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f, false, false, false,false);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f, false, false, false,false);
 		m_CrossBombText.SetActiveRecursively(false);
 	}
 	

@@ -109,8 +109,8 @@ public class ManagerHelpExit : MonoBehaviour
 	
 	void HelpClicked()
 	{
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
-		AMIAudioManager.GetInstance().PlayClip("HelpSlideIn", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("HelpSlideIn", 0.7f);
 		
 		// Pauses the game
 		m_Notification.PostNotification( null, "StopTimer" );
@@ -151,7 +151,7 @@ public class ManagerHelpExit : MonoBehaviour
 	/// </summary>
 	void ResumeClicked()
 	{
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
 		
 		// m_ResumeButton is only assigned from the help prefab, so it being set means the help
 		// screen is open.
@@ -180,7 +180,7 @@ public class ManagerHelpExit : MonoBehaviour
 		
 		Transform t_helpScreen = m_HelpScreen.transform.FindChild( "help_box" );
 		if ((bool)t_helpScreen) {
-			AMIAudioManager.GetInstance().PlayClip("HelpSlideOut", 0.7f);
+			JALBEVIOAudioManager.GetInstance().PlayClip("HelpSlideOut", 0.7f);
 			
 			string t_clip = "help_box_outro";
 			t_helpScreen.gameObject.animation.Play( t_clip );
@@ -199,7 +199,7 @@ public class ManagerHelpExit : MonoBehaviour
 	
 	void ExitClicked()
 	{
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
 		
 		
 		m_Notification.PostNotification( null, "StopTimer" );
@@ -220,14 +220,14 @@ public class ManagerHelpExit : MonoBehaviour
 
 	void MainMenu()
 	{
-		AMIAudioManager.GetInstance().PlayClip("MenuBlockClick", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("MenuBlockClick", 0.7f);
 
 		NotificationCenter.DefaultCenter().PostNotification(null, "ExitToMenuWithInterstitial");
 	}
 
 	void CancelQuit()
 	{
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
 		
 		// The board is shown last, after timer and input are restarted.
 		Destroy( m_ExitPrompt );
@@ -261,11 +261,11 @@ public class ManagerHelpExit : MonoBehaviour
 	}
 	void ChallengesClicked()
 	{
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
 	}
 	void LeaderboardClicked()
 	{
-		AMIAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
+		JALBEVIOAudioManager.GetInstance().PlayClip("ButtonClick", 0.7f);
 	}
 	
 	

@@ -28,7 +28,7 @@ public class ManagerMonster : MonoBehaviour
 	float m_RiseTime = 0.3f;
 	
 	ManagerPowerUp m_PowerUpMan;
-	AMIAudioManager m_AudioMan;
+	JALBEVIOAudioManager m_AudioMan;
 	bool m_HasPowerUp;
 	bool m_MonsterDying;
 	
@@ -79,7 +79,7 @@ public class ManagerMonster : MonoBehaviour
 		m_GameHelper = GameHelper.GetInstance();
 		m_GameVar = GameVariables.GetInstance();
 		m_PowerUpMan = ManagerPowerUp.GetInstance();
-		m_AudioMan = AMIAudioManager.GetInstance();
+		m_AudioMan = JALBEVIOAudioManager.GetInstance();
 		
 		m_DropTime = m_GameVar.GetMonsterDropTime();
 		m_TargetOffset = m_GameVar.GetMonsterOffset();

@@ -71,7 +71,7 @@ public class StatePlay : StateGameBase
     //------------------------------------------------
 	private void ShowTally()
 	{
-		m_StateMachine.SetState( "StateTally", StateAction.CHANGE );
+		m_StateMachine.SetState( "StateTally", StateAction.Change );
 	}
     //------------------------------------------------
     private void GetCamera()

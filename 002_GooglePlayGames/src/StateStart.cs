@@ -241,7 +241,7 @@ public class StateStart : StateGameBase
 
 		// The state changes only after the outro clip has played in full.
 		yield return new WaitForSeconds(m_StartMenuParent.animation.GetClip(t_animName).length );
-		m_StateMachine.SetState( "StatePlay", StateAction.CHANGE );
+		m_StateMachine.SetState( "StatePlay", StateAction.Change );
 		
 	}
 
