@@ -100,15 +100,14 @@ public class BezierCurveAction2D : MonoBehaviour
                 // FALSE BEZIER CURVE...
                 if (m_eMoveStyle == MovementStyle.MS_SMOOTH_END) // Smooth the end of our curve    : GOOD
                 {
-                    // This test sits inside the point loop, so the factor is applied once per
-                    // control point. The adjusted lambda compounds on every pass instead of being
-                    // scaled once.
+                    // This test sits inside the point loop; the adjusted lambda is worked out from
+                    // lambda again on every pass, so each control point gets the same value.
                     if (m_fLambda >= (1.0f - m_fPercentSmooth))
                     {
                         // At lambda 1 the factor is 0, so the result collapses to the first point
                         // rather than the last. With smooth 0.2 and lambda 0.9, the first pass
                         // gives 0.9 * 0.5 = 0.45.
-                        fAdjustedLambda *= ((1.0f - m_fLambda) / m_fPercentSmooth);
+                        fAdjustedLambda = m_fLambda * ((1.0f - m_fLambda) / m_fPercentSmooth);
                     }
                 }
                 else if (m_eMoveStyle == MovementStyle.MS_SMOOTH_START) // Smooth the start of our curve   : GOOD
@@ -116,9 +115,8 @@ public class BezierCurveAction2D : MonoBehaviour
                     if (m_fLambda <= m_fPercentSmooth)
                     {
                         // The factor is lambda over smooth. With smooth 0.5 and lambda 0.25, the
-                        // first pass gives 0.25 * 0.5 = 0.125. It compounds on each later point in
-                        // the same way.
-                        fAdjustedLambda *= (m_fLambda / m_fPercentSmooth);
+                        // first pass gives 0.25 * 0.5 = 0.125, and so does every later point.
+                        fAdjustedLambda = m_fLambda * (m_fLambda / m_fPercentSmooth);
                     }
                 }
                 else if (m_eMoveStyle == MovementStyle.MS_SMOOTH_START_AND_END) // Smooth both... effectively near-linear :-/
@@ -218,14 +216,14 @@ public class BezierCurveAction2D : MonoBehaviour
                 {
                     if (fLambda >= (1.0f - fPercentSmooth))
                     {
-                        fAdjustedLambda *= ((1.0f - fLambda) / fPercentSmooth);
+                        fAdjustedLambda = fLambda * ((1.0f - fLambda) / fPercentSmooth);
                     }
                 }
                 else if (eStyle == MovementStyle.MS_SMOOTH_START) // Smooth the start of our curve   : GOOD
                 {
                     if (fLambda <= fPercentSmooth)
                     {
-                        fAdjustedLambda *= (fLambda / fPercentSmooth);
+                        fAdjustedLambda = fLambda * (fLambda / fPercentSmooth);
                     }
                 }
                 else if (eStyle == MovementStyle.MS_SMOOTH_START_AND_END) // Smooth both... effectively linear :-/

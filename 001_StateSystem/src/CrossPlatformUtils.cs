@@ -73,12 +73,12 @@ public class CrossPlatformUtils : MonoBehaviour
 
         JALBEVIOAudioManager.GetInstance().Update();
 
-        // Uses unscaled frame time is not used here; deltaTime is read while timeScale may be 0.
+        // Uses unscaled frame time, since timeScale is 0 while paused.
         if(m_bPaused)
         {
             // Accumulates across pauses until ResetElapsedTime is called; ResumeGame does not
             // clear it.
-            m_fElapsedTime += Time.deltaTime;
+            m_fElapsedTime += Time.unscaledDeltaTime;
 
             if (m_fElapsedTime >= m_fMaxPauseTime)
             {

@@ -17,7 +17,7 @@ public class GuiTextWrapping : MonoBehaviour
 
     private int charCount = 0;
     /// <summary>
-    /// Counts characters per line including one space per word; the first word is not counted.
+    /// Counts characters per line, the first word and one space per later word included.
     /// </summary>
     public int CharPerLine = 20;
     string[] words = new string[36];
@@ -48,6 +48,7 @@ public class GuiTextWrapping : MonoBehaviour
             if (i == 0)
             {
                 result = words[0];
+                charCount = tmpString.Length;
                 textObject.text = result;
             }
             if (i > 0)
@@ -59,9 +60,9 @@ public class GuiTextWrapping : MonoBehaviour
                 }
                 else
                 {
-                    // Starts the count at zero for the new line, so the word that caused the break
-                    // is not counted toward it.
-                    charCount = 0;
+                    // Starts the new line's count with the word that caused the break and the
+                    // space before it.
+                    charCount = tmpString.Length + 1;
                     // Each wrapped line begins with a space after the newline.
                     result = result + "\n " + tmpString;
                 }

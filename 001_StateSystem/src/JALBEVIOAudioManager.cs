@@ -51,6 +51,18 @@ public class JALBEVIOAudioManager
 			return;
 		}
 
+		// One music track at a time: a new one replaces the one playing.
+		if (music)
+		{
+			for (int i = m_Sounds.Count - 1; i >= 0; i--)
+			{
+				if (m_Sounds[i].m_Music && m_Sounds[i].m_Name != clip)
+				{
+					RemoveAt(i);
+				}
+			}
+		}
+
 		Sound t_sound = stackable ? null : FindSound(clip);
 		if (t_sound == null)
 		{

@@ -68,9 +68,9 @@ public class TextMeshWrapping : MonoBehaviour {
 			}
 			else if( i > 0 )
 			{
-				// Compares without the joining space, so a line can end up m_CharPerLine + 1
-				// characters long; e.g. count 15 plus a 5-letter word gives 21.
-				if( m_nCharCount+ sWord.Length <= m_CharPerLine )
+				// Counts the joining space too; e.g. count 15 plus a space and a 5-letter word
+				// gives 21, which starts a new line.
+				if( m_nCharCount + 1 + sWord.Length <= m_CharPerLine )
 				{
 					m_ResultString += " " + sWord;
 					m_nCharCount += sWord.Length + 1;

@@ -522,7 +522,7 @@ public class TextTranslator : MonoBehaviour {
                 // a count of 75, a 4-letter word takes the space and lands at 80, while a 5-letter
                 // word starts a new line. A word longer than the limit is never split and gets a
                 // line to itself.
-                if (m_nCharCount + WordToAdd.Length <= NumCharPerLine) {
+                if (m_nCharCount + (iWhichWord > 0 ? 1 : 0) + WordToAdd.Length <= NumCharPerLine) {
                     if (iWhichWord>0){
                         m_ResultString += " ";
                         // The separating space counts toward the line length.

@@ -120,9 +120,9 @@ public class BoardStateRise : BoardStateBase
         {
             JALBEVIOAudioManager.GetInstance().PlayClip("DroppingMonster", 0.7f);
         }
-        // Play is pushed over Rise; Rise's OnDisable then posts StartShowRoundGo to begin the
+        // Play replaces Rise; Rise's OnDisable then posts StartShowRoundGo to begin the
         // intro.
-        m_StateMachine.SetState("BoardStatePlay", StateSystem.StateAction.Push);
+        m_StateMachine.SetState("BoardStatePlay", StateSystem.StateAction.Change);
         yield break;
     }
 }

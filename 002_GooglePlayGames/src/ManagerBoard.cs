@@ -684,6 +684,7 @@ public class ManagerBoard : MonoBehaviour
         // over running out of moves.
         if (ManagerTimer.GetInstance().GetTimeLeft() <= 0)
         {
+            m_Notification.PostNotification(null, "StopTimer");
             NotificationCenter.DefaultCenter().PostNotification(null, "BoardOutOfTime");
             return;
         }
@@ -1870,7 +1871,7 @@ public class ManagerBoard : MonoBehaviour
     
     private System.Collections.IEnumerator ClearAllOfTypeFX(List<ManagerSlots> t_slots)
     {
-        int t_numBoxes = 0;
+        int t_numBoxes = t_slots.Count;
 
         // Every box in the group is scored at the value for the whole group's size.
         int t_boxValue = ManagerScore.GetInstance().GetGroupValue(t_slots.Count);

@@ -240,6 +240,8 @@ public class ManagerHelpExit : MonoBehaviour
 		m_Board.ShowBoard();
 	}
 	
+	void cancel_quit() { CancelQuit(); }
+	
 	void exit()
 	{
 		Application.Quit();

@@ -383,7 +383,7 @@ public class ManagerTimer : MonoBehaviour
 
 		Destroy(m_PushWarning);
 
-		m_AudioMan.StopClip("pushnotice");
+		m_AudioMan.StopClip("PushNotice");
 
 		UpdateTimerText();
 	}

@@ -35,6 +35,11 @@ namespace GooglePlayGames
             }
         }
 
+        internal static void ResetInstance()
+        {
+            s_Instance = null;
+        }
+
         /// <summary>Makes the Play Games service the active social platform.</summary>
         public static PlayGamesPlatform Activate()
         {

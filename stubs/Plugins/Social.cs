@@ -23,6 +23,14 @@ namespace UnityEngine
             set { s_Active = value; }
         }
 
+        // Not Unity: forgets the active platform and its signed-in player, so a new run signs in anew
+        // (for Engine.Reset). The service's records stay in their file.
+        internal static void Reset()
+        {
+            s_Active = null;
+            GooglePlayGames.PlayGamesPlatform.ResetInstance();
+        }
+
         public static ILocalUser localUser
         {
             get { return Active.localUser; }

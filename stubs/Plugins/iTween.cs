@@ -21,7 +21,7 @@ public class iTween : MonoBehaviour
     private float m_Delay;
     private EaseType m_Ease;
     private float m_Clock;
-    private bool m_Started;
+    private bool m_TweenStarted;
     private bool m_Paused;
     private bool m_Stopped;
 
@@ -127,9 +127,9 @@ public class iTween : MonoBehaviour
             return;
         }
 
-        if (!m_Started)
+        if (!m_TweenStarted)
         {
-            m_Started = true;
+            m_TweenStarted = true;
             Begin();
             Send("onstart");
             if (m_Stopped)

@@ -28,15 +28,18 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Rect rect { get; private set; }
-		public Texture2D texture { get; private set; }
-		public Vector2 pivot { get; private set; }
+		Rect m_Rect;
+		Texture2D m_Texture;
+		Vector2 m_Pivot;
+		public Rect rect { get { return m_Rect; } }
+		public Texture2D texture { get { return m_Texture; } }
+		public Vector2 pivot { get { return m_Pivot; } }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
 			Sprite s = new Sprite();
-			s.texture = texture;
-			s.rect = rect;
-			s.pivot = pivot;
+			s.m_Texture = texture;
+			s.m_Rect = rect;
+			s.m_Pivot = pivot;
 			s.name = texture != null ? texture.name : string.Empty;
 			return s;
 		}
@@ -56,6 +59,7 @@ namespace UnityEngine
 		public Vector2 mainTextureScale = Vector2.one;
 		public Shader shader;
 		public Material() { }
+		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name;

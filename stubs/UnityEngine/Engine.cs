@@ -51,9 +51,10 @@ namespace UnityEngine
 				if (s_RepoRoot != null) return s_RepoRoot;
 				string env = Environment.GetEnvironmentVariable("MONSTERS_REPO");
 				if (!string.IsNullOrEmpty(env)) return s_RepoRoot = env;
-				for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-					if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && Directory.Exists(Path.Combine(d.FullName, "stubs")))
-						return s_RepoRoot = d.FullName;
+				foreach (string start in new string[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+					for (DirectoryInfo d = new DirectoryInfo(start); d != null; d = d.Parent)
+						if (Directory.Exists(Path.Combine(d.FullName, "Resources")) && Directory.Exists(Path.Combine(d.FullName, "stubs")))
+							return s_RepoRoot = d.FullName;
 				return s_RepoRoot = Directory.GetCurrentDirectory();
 			}
 			set { s_RepoRoot = value; }
@@ -62,7 +63,14 @@ namespace UnityEngine
 		// Drops every object, prefab, scene and timer, so a test starts from nothing.
 		public static void Reset()
 		{
+			foreach (GameObject go in s_Objects)
+			{
+				go.m_Destroyed = true;
+				foreach (Component c in go.m_Components) c.m_Destroyed = true;
+			}
 			s_Objects.Clear(); s_Pending.Clear(); s_ToDestroy.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
+			foreach (GameObject prefab in s_Prefabs.Values)
+				foreach (Transform t in prefab.transform.Descendants()) t.gameObject.m_Destroyed = true;
 			s_NextFrame.Clear(); s_SceneNames.Clear(); s_Scenes.Clear(); s_PrefabBuilders.Clear(); s_Prefabs.Clear();
 			s_PendingLoad = null; s_PendingOperation = null; s_NextKeys.Clear(); s_NextMouseDown = s_NextMouseUp = null;
 			s_NextTap = false; s_FixedAccumulator = 0f; s_FrameCount = 0; s_GuiLabels.Clear(); s_Suspend = 0; s_BuildingAsset = 0;
@@ -71,6 +79,7 @@ namespace UnityEngine
 			Input.EndFrame();
 			PlayerPrefs.Reload();
 			Application.Reset();
+			Social.Reset();
 		}
 
 		public static void RegisterScene(string name, Action build)

@@ -239,9 +239,14 @@ namespace UnityEngine
 				for (int i = 0; i < lines.Length && i < 4; i++) text += "\n  " + lines[i].Trim();
 			}
 			Engine.Output(text);
+			// A log made inside the log callback is not handed back to it.
 			Application.LogCallback callback = Application.s_LogCallback;
-			if (callback != null) callback(message, stackTrace, type);
+			if (callback == null || s_InCallback) return;
+			s_InCallback = true;
+			try { callback(message, stackTrace, type); }
+			finally { s_InCallback = false; }
 		}
+		static bool s_InCallback;
 	}
 
 	// Kept in a file under persistentDataPath, so the values last from one run to the next.
