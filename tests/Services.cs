@@ -322,6 +322,24 @@ public class Services
 		finally { Application.RegisterLogCallback(null); }
 	}
 
+	[Fact]
+	public void FailedAssertShowsTheDebugGuiLogsSavesAScreenshotAndQuits()
+	{
+		TestHost.FreshEngine();
+		Debug.isDebugBuild = true;
+		DebugGuiPrefab();
+		try
+		{
+			List<string> logged = Inspector.Logged(() => global::Assert.ASSERT(false, "no board"));
+			GameObject gui = GameObject.Find("DebugGui");
+			Assert.Equal("Assert Failed! no board", gui.transform.Find("AssertMessage").GetComponent<GUIText>().text);
+			Assert.Contains("Error: Assert Failed! no board", logged);
+			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "Error.png")));
+			Assert.True(Engine.QuitRequested);
+		}
+		finally { Application.RegisterLogCallback(null); }
+	}
+
 	// ------------------------------------------------------------------ player widget
 
 	[Fact]
