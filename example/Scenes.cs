@@ -234,7 +234,14 @@ namespace Example
                 Text(Text(Obj(bonus, "timer_bonus_text"), "timer_bunus_number", ""), "timer_bunus_number_shadow", "");
                 return bonus;
             });
-            Prefab("Prefab/push_notice", () => Text(null, "push_notice", "PUSH!"));
+            // The 3-second push warning plays out and removes itself (KillPushFX only cuts it short), so each countdown
+            // shows a new one with its sound.
+            Prefab("Prefab/push_notice", () =>
+            {
+                GameObject notice = Text(null, "push_notice", "PUSH!");
+                notice.AddComponent<KillFX>();
+                return AutoClip(notice, "push_notice", 3f, Ev(3f, "KillSelf"));
+            });
             Prefab("Prefab/HurryUp", () =>
             {
                 GameObject hurry = Text(null, "HurryUp", "HURRY UP!");

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -24,6 +25,8 @@ public static class Game
 	{
 		Environment.SetEnvironmentVariable("MONSTERS_DATA", dataFolder ?? NewDataFolder());
 		TestHost.FreshEngine();
+		// A start is a new process: the audio manager (a plain singleton that outlives scenes) starts over too.
+		typeof(JALBEVIOAudioManager).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Output = new List<string>();
 		Engine.Output = line => Output.Add(line);
 		Host.Start();

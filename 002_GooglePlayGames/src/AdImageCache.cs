@@ -59,6 +59,7 @@ public class AdImageCache
             if( www.texture != null )
             {
                 ad.SetTexture( www.texture );
+                SaveImage( www.bytes, ad.name );
             }
         }
 
@@ -68,6 +69,7 @@ public class AdImageCache
 
     private void SaveImage( byte[] imageData, string name )
     {
+        Directory.CreateDirectory( Application.persistentDataPath + "/DrabenexAds" );
         File.WriteAllBytes( Application.persistentDataPath + "/DrabenexAds/" + name + ".sprite", imageData );
     }
 }

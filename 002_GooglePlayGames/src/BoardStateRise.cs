@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 /// <summary>
-/// Rise state: reshuffles until moves exist, raises the board, drops monsters, then pushes Play.
+/// Rise state: reshuffles until moves exist, raises the board, drops monsters, then changes to Play.
 /// </summary>
 public class BoardStateRise : BoardStateBase
 {

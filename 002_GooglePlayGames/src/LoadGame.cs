@@ -13,7 +13,8 @@ public class LoadGame : MonoBehaviour
         bool hasRated = CrossPlatformData.GetInstance().GetBoolData(CrossPlatformData.DataNamespace.PREFS, "has_rated");
         if (!hasRated)
         {
-            int numTimesPlayed = CrossPlatformData.GetInstance().GetIntData(CrossPlatformData.DataNamespace.PREFS, "num_plays");
+            // A missing count reads as -1, so it is taken as 0 and the first launch counts 1.
+            int numTimesPlayed = Mathf.Max(0, CrossPlatformData.GetInstance().GetIntData(CrossPlatformData.DataNamespace.PREFS, "num_plays"));
             numTimesPlayed++;
             // For example, a stored count of 2 becomes 3, which raises the prompt and stores 0.
             if (numTimesPlayed >= 3)

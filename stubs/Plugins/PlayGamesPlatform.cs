@@ -144,9 +144,10 @@ namespace GooglePlayGames
             }
         }
 
-        /// <summary>Prints every leaderboard.</summary>
+        /// <summary>Opens the leaderboards screen (shown even before any score) and prints every leaderboard.</summary>
         public void ShowLeaderboardUI()
         {
+            Debug.Log("Play Games leaderboards:");
             List<string> boards = new List<string>();
             foreach (Record record in Load())
             {
