@@ -305,6 +305,9 @@ public class CrossPlatformData : MonoBehaviour
         Game,
         
         Player,
-        LOCAL, PREFS, Current, eMetadata,
+        LOCAL,
+        PREFS,
+        Current,
+        eMetadata,
     };
 }

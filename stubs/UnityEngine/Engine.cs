@@ -533,7 +533,7 @@ namespace UnityEngine
 					if (f.IsInitOnly) continue;
 					if (!engine)
 					{
-						bool serialized = (f.IsPublic && !f.IsNotSerialized) || f.IsDefined(typeof(SerializeField), false);
+						bool serialized = (f.IsPublic && !f.IsDefined(typeof(NonSerializedAttribute), false)) || f.IsDefined(typeof(SerializeField), false);
 						if (!serialized || !IsSerializable(f.FieldType)) continue;
 					}
 					f.SetValue(to, Remap(f.GetValue(from), map, engine));
