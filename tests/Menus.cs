@@ -131,7 +131,7 @@ public class Menus
 		List<string> lines = new List<string>();
 		foreach (Transform line in Game.Find("CreditsScreen/Container").transform)
 			lines.Add(line.name + " " + line.GetComponent<UnityEngine.UI.Text>().text);
-		Assert.Equal(new[] { "CreditTitle -Monster Madness", "CreditField A Drabenex game", "CreditTitle -Programming", "CreditField Drabenex",
+		Assert.Equal(new[] { "CreditTitle -The Monster Puzzle", "CreditField A Drabenex game", "CreditTitle -Programming", "CreditField Drabenex",
 			"CreditTitle -Art and Sound", "CreditField Drabenex", "CreditTitle -Thanks for playing" }, lines);
 		Assert.True(Game.Find<ButtonScript3D>(Options + "Credits").IgnoreInput);
 

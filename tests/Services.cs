@@ -208,8 +208,8 @@ public class Services
 		TextMesh welcome = Text("welcome", "Welcome");
 		welcome.GetComponent<TextTranslator>().NumCharPerLine = 10;
 		Engine.Frame();
-		// "Welcome to the monster madness" at 10 a line: "Welcome to" is 10, "the monster" would be 11.
-		Assert.Equal("Welcome to\nthe\nmonster\nmadness", welcome.text);
+		// "Welcome to the monster puzzle" at 10 a line: "Welcome to" is 10, "the monster" would be 11.
+		Assert.Equal("Welcome to\nthe\nmonster\npuzzle", welcome.text);
 
 		translator.CurrentLanguage = "GERMAN";
 		round.GetComponent<TextTranslator>().SetTranslation("Round_%s", 3);
