@@ -46,20 +46,13 @@ namespace UnityEngine
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot); }
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { Shader s = new Shader(); s.name = name; return s; }
-	}
-
 	public class Material : Object
 	{
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public Vector2 mainTextureOffset = Vector2.zero;
 		public Vector2 mainTextureScale = Vector2.one;
-		public Shader shader;
 		public Material() { }
-		public Material(Shader shader) { this.shader = shader; }
 		public Material(Material source)
 		{
 			name = source.name;
@@ -67,12 +60,9 @@ namespace UnityEngine
 			mainTexture = source.mainTexture;
 			mainTextureOffset = source.mainTextureOffset;
 			mainTextureScale = source.mainTextureScale;
-			shader = source.shader;
 		}
 		public void SetTextureOffset(string propertyName, Vector2 offset) { mainTextureOffset = offset; }
 		public void SetTextureScale(string propertyName, Vector2 scale) { mainTextureScale = scale; }
-		public Vector2 GetTextureOffset(string propertyName) { return mainTextureOffset; }
-		public Vector2 GetTextureScale(string propertyName) { return mainTextureScale; }
 	}
 
 	public class Renderer : Component
@@ -82,7 +72,6 @@ namespace UnityEngine
 		Material m_Instance;
 
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-		public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
 		public Material sharedMaterial { get { return m_Shared; } set { m_Shared = value; m_Instance = null; } }
 		// The renderer's own copy, made on first use, as in Unity.
 		public Material material
@@ -99,7 +88,6 @@ namespace UnityEngine
 			}
 			set { m_Shared = value; m_Instance = value; }
 		}
-		public Material[] materials { get { return new Material[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 
 		internal override void OnCloned(Component source)
 		{
@@ -109,15 +97,12 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 	public class ParticleRenderer : Renderer { }
-	public class LineRenderer : Renderer { }
 
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
 	}
-
-	public class MeshFilter : Component { }
 
 	public class Font : Object
 	{
@@ -134,9 +119,6 @@ namespace UnityEngine
 		public FontStyle fontStyle;
 		public TextAlignment alignment;
 		public TextAnchor anchor;
-		public float characterSize = 1f;
-		public float lineSpacing = 1f;
-		public float offsetZ;
 		public Color color = Color.white;
 	}
 
@@ -152,35 +134,20 @@ namespace UnityEngine
 		public TextAlignment alignment;
 		public TextAnchor anchor;
 		public Vector2 pixelOffset;
-		public float lineSpacing = 1f;
 		public Color color = Color.white;
-	}
-
-	public class GUITexture : GUIElement
-	{
-		public Texture texture;
-		public Color color = Color.white;
-		public Rect pixelInset;
 	}
 
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
-		public float fieldOfView = 60f;
-		public float depth;
-		public Color backgroundColor = Color.black;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main { get { GameObject go = GameObject.FindWithTag("MainCamera"); return go != null ? go.GetComponent<Camera>() : null; } }
 		public static Camera mainCamera { get { return main; } }
-		public Vector3 ScreenToWorldPoint(Vector3 p) { return p; }
-		public Vector3 WorldToScreenPoint(Vector3 p) { return p; }
 	}
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume = 1f;
 		public static bool pause;
 	}
 
@@ -188,7 +155,6 @@ namespace UnityEngine
 	{
 		float m_Length = 1f;
 		public float length { get { return m_Length; } set { m_Length = value; } }
-		public bool isReadyToPlay { get { return true; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -197,9 +163,6 @@ namespace UnityEngine
 		public float volume = 1f;
 		public float pitch = 1f;
 		public bool loop;
-		public bool mute;
-		public bool playOnAwake = true;
-		public bool ignoreListenerVolume;
 		public bool ignoreListenerPause;
 		public float time;
 		bool m_Playing;
@@ -207,12 +170,8 @@ namespace UnityEngine
 
 		public bool isPlaying { get { return m_Playing; } }
 		public void Play() { m_Playing = clip != null; time = 0f; m_Delay = 0f; }
-		public void Play(ulong delay) { Play(); m_Delay = delay / 44100f; }
-		public void PlayDelayed(float delay) { Play(); m_Delay = delay; }
 		public void Stop() { m_Playing = false; time = 0f; }
 		public void Pause() { m_Playing = false; }
-		public void PlayOneShot(AudioClip c) { PlayOneShot(c, 1f); }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 
 		// Audio runs on the frame clock and is not held by a time scale of 0, as in Unity.
 		internal override void EngineUpdate()
@@ -243,9 +202,7 @@ namespace UnityEngine
 		float m_Length = 1f;
 		internal List<AnimationEvent> m_Events = new List<AnimationEvent>();
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool legacy = true;
 		public float length { get { return m_Length; } set { m_Length = value; } }
-		public float frameRate = 30f;
 		public AnimationClip() { }
 		public AnimationClip(string name, float length, params AnimationEvent[] events)
 		{
@@ -271,18 +228,13 @@ namespace UnityEngine
 		public string name;
 		public float time;
 		public float speed = 1f;
-		public float weight = 1f;
 		public int layer;
 		public WrapMode wrapMode;
-		public AnimationBlendMode blendMode;
 		public bool enabled { get { return m_Playing; } set { m_Playing = value; } }
 		public AnimationClip clip { get { return m_Clip; } }
 		public float length { get { return m_Clip.length; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
-		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
 	}
-
-	public enum AnimationBlendMode { Blend, Additive }
 
 	// Legacy Animation: named clips that advance with game time and fire their events by SendMessage.
 	public class Animation : Behaviour, IEnumerable
@@ -292,7 +244,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool animatePhysics;
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -308,8 +259,6 @@ namespace UnityEngine
 			state.wrapMode = clip.wrapMode;
 			if (this.clip == null) this.clip = clip;
 		}
-		public void RemoveClip(string clipName) { m_States.RemoveAll(s => s.name == clipName); }
-		public int GetClipCount() { return m_States.Count; }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.m_Clip : null; }
 		public AnimationState this[string name] { get { return m_States.Find(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return new List<AnimationState>(m_States).GetEnumerator(); }
@@ -332,8 +281,6 @@ namespace UnityEngine
 			Start(state);
 			return true;
 		}
-		public bool CrossFade(string name) { return Play(name); }
-		public bool CrossFade(string name, float fadeLength) { return Play(name); }
 		public AnimationState PlayQueued(string name) { return PlayQueued(name, QueueMode.CompleteOthers); }
 		public AnimationState PlayQueued(string name, QueueMode mode)
 		{
@@ -345,9 +292,6 @@ namespace UnityEngine
 		}
 		public void Stop() { foreach (AnimationState s in m_States) { s.m_Playing = false; s.time = 0f; } m_Queue.Clear(); }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.m_Playing = false; s.time = 0f; } }
-		public void Rewind() { foreach (AnimationState s in m_States) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
-		public void Sample() { }
 
 		void Start(AnimationState state)
 		{
@@ -459,8 +403,6 @@ namespace UnityEngine
 			if (m_Current != null) { info.m_Name = m_Current.Name; info.m_Time = m_Time; info.m_Length = m_Current.Length; }
 			return info;
 		}
-		public void SetTrigger(string name) { }
-		public void SetBool(string name, bool value) { }
 
 		internal override void OnCloned(Component source)
 		{
@@ -482,32 +424,17 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public float minSize = 0.1f, maxSize = 0.1f;
-		public float minEnergy = 1f, maxEnergy = 1f;
-		public float minEmission = 10f, maxEmission = 10f;
 		public int particleCount { get; internal set; }
 		public void Emit() { particleCount++; }
-		public void Emit(int count) { particleCount += count; }
-		public void ClearParticles() { particleCount = 0; }
-	}
-
-	public class ParticleSystem : Component
-	{
-		public void Play() { }
-		public void Stop() { }
-		public void Emit(int count) { }
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
 		public Vector3 center = Vector3.zero;
 	}
-	public class SphereCollider : Collider { public float radius = 0.5f; }
-	public class MeshCollider : Collider { }
 }

@@ -39,7 +39,7 @@ namespace UnityEngine
 		internal static List<string> s_GuiLabels = new List<string>();
 		static string s_RepoRoot;
 
-		class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time; public float Repeat; }
+		class InvokeEntry { public MonoBehaviour Owner; public string Method; public float Time; }
 
 		public static IEnumerable<GameObject> SceneObjects { get { return new List<GameObject>(s_Objects); } }
 		public static List<string> GuiLabels { get { return new List<string>(s_GuiLabels); } }
@@ -782,19 +782,9 @@ namespace UnityEngine
 			foreach (Coroutine co in s_Coroutines) if (co.m_Owner.m_GameObject == go) co.m_Done = true;
 		}
 
-		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+		internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
 		{
-			s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + delay, Repeat = repeat });
-		}
-
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_Invokes.RemoveAll(e => e.Owner == owner && (method == null || e.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(e => e.Owner == owner && (method == null || e.Method == method));
+			s_Invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Time.time + delay });
 		}
 
 		static void RunInvokes()
@@ -803,8 +793,7 @@ namespace UnityEngine
 			{
 				if (e.Owner.m_Destroyed) { s_Invokes.Remove(e); continue; }
 				if (Time.time < e.Time - 1e-5f || !s_Invokes.Contains(e)) continue;
-				if (e.Repeat > 0f) e.Time += e.Repeat;
-				else s_Invokes.Remove(e);
+				s_Invokes.Remove(e);
 				CallMessage(e.Owner, e.Method);
 			}
 		}

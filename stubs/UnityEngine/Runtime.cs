@@ -12,7 +12,6 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, OSXWebPlayer = 3, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WP8Player = 20 }
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
@@ -33,17 +32,11 @@ namespace UnityEngine
 		internal static bool s_InFixedUpdate;
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
-		public static float maximumDeltaTime = 0.3333333f;
 		// Inside FixedUpdate the step is the fixed one, as in Unity.
 		public static float deltaTime { get { return s_InFixedUpdate ? fixedDeltaTime : s_DeltaTime; } }
-		public static float smoothDeltaTime { get { return s_DeltaTime; } }
 		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
-		public static float unscaledTime { get { return realtimeSinceStartup; } }
-		public static float fixedTime { get { return time; } }
-		public static float realtimeSinceStartup { get; private set; }
 		public static float timeSinceLevelLoad { get; internal set; }
-		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step)
 		{
@@ -51,23 +44,18 @@ namespace UnityEngine
 			s_DeltaTime = step * timeScale;
 			time += s_DeltaTime;
 			timeSinceLevelLoad += s_DeltaTime;
-			realtimeSinceStartup += step;
-			frameCount++;
 		}
 
 		internal static void Reset()
 		{
-			s_DeltaTime = 0f; time = 0f; timeSinceLevelLoad = 0f; realtimeSinceStartup = 0f; frameCount = 0;
+			s_DeltaTime = 0f; time = 0f; timeSinceLevelLoad = 0f;
 			timeScale = 1f; fixedDeltaTime = 0.02f; s_InFixedUpdate = false;
 		}
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position;
-		public Vector2 deltaPosition;
-		public float deltaTime;
 		public int tapCount;
 		public TouchPhase phase;
 	}
@@ -79,8 +67,6 @@ namespace UnityEngine
 		static bool s_MouseDown, s_MouseUp, s_Touch;
 		public static Vector3 mousePosition;
 		public static DeviceOrientation deviceOrientation = DeviceOrientation.LandscapeLeft;
-		public static Vector3 acceleration;
-		public static bool multiTouchEnabled = true;
 
 		internal static void BeginFrame(HashSet<KeyCode> keys, bool mouseDown, bool mouseUp, bool touch)
 		{
@@ -93,33 +79,20 @@ namespace UnityEngine
 
 		public static bool GetKeyDown(KeyCode key) { return s_Keys.Contains(key); }
 		public static bool GetKey(KeyCode key) { return s_Keys.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static bool GetKeyDown(string name) { KeyCode k; return Enum.TryParse(name, true, out k) && s_Keys.Contains(k); }
 		public static bool GetKey(string name) { return GetKeyDown(name); }
-		public static bool anyKeyDown { get { return s_Keys.Count > 0 || s_MouseDown; } }
-		public static bool anyKey { get { return anyKeyDown; } }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_MouseDown; }
-		public static bool GetMouseButton(int button) { return button == 0 && s_MouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_MouseUp; }
 		public static int touchCount { get { return s_Touch ? 1 : 0; } }
 		public static Touch[] touches { get { return s_Touch ? new Touch[] { GetTouch(0) } : new Touch[0]; } }
 		public static Touch GetTouch(int index) { Touch t = new Touch(); t.phase = TouchPhase.Began; t.tapCount = 1; t.position = mousePosition; return t; }
-		public static float GetAxis(string name) { return 0f; }
 	}
 
 	public static class Screen
 	{
 		public static int width = 1024;
 		public static int height = 768;
-		public static float dpi = 96f;
-		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
-		public static bool showCursor = true;
-		public static bool fullScreen;
-		public static int sleepTimeout;
 	}
-
-	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class QualitySettings
 	{
@@ -144,15 +117,11 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static bool runInBackground;
-		public static int targetFrameRate = -1;
 		public static string version = "1.0";
-		public static string unityVersion { get { return "4.6.0"; } }
 		public static NetworkReachability internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; }
-		public static bool isLoadingLevel { get { return false; } }
 
 		// Folders the host sets; an environment variable may point them elsewhere, so a try starts empty.
 		public static string persistentDataPath
@@ -165,7 +134,6 @@ namespace UnityEngine
 			get { return Folder(ref s_DataPath, "MONSTERS_DATA_PATH", Path.Combine(Engine.RepoRoot, "Resources")); }
 			set { s_DataPath = value; }
 		}
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		static string Folder(ref string field, string variable, string fallback)
 		{
@@ -191,7 +159,6 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(int index) { return LoadLevelAsync(Engine.SceneName(index)); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true, null); }
 		public static void LoadLevelAdditive(int index) { LoadLevelAdditive(Engine.SceneName(index)); }
-		public static AsyncOperation LoadLevelAdditiveAsync(string name) { AsyncOperation op = new AsyncOperation(); Engine.RequestLoad(name, true, op); return op; }
 
 		// Stands in for the browser: prints the address.
 		public static void OpenURL(string url) { Engine.Output("[browser] open " + url); }
@@ -203,7 +170,6 @@ namespace UnityEngine
 		}
 
 		public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
-		public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallback = handler; }
 
 		// Nothing is drawn, so the screenshot is a blank image.
 		public static void CaptureScreenshot(string filename)
@@ -225,9 +191,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Write(LogType.Error, Convert.ToString(message, CultureInfo.InvariantCulture), Environment.StackTrace); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Engine.LogException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void Break() { }
 
 		internal static void Write(LogType type, string message, string stackTrace)
 		{
@@ -312,7 +275,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{
@@ -396,36 +358,12 @@ namespace UnityEngine
 		}
 
 		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.m_Done = true; return op; }
-		public static void UnloadAsset(Object asset) { }
-	}
-
-	public class GUIStyle
-	{
-		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool wordWrap;
-		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; }
 	}
 
 	// Immediate-mode GUI: nothing is drawn; the labels of this frame are noted for the host's screen.
 	public static class GUI
 	{
-		public static Color color = Color.white;
-		public static int depth;
 		public static void Label(Rect position, string text) { Engine.s_GuiLabels.Add(text); }
-		public static void Label(Rect position, string text, GUIStyle style) { Label(position, text); }
-		public static void Box(Rect position, string text) { Label(position, text); }
-		public static bool Button(Rect position, string text) { Label(position, text); return false; }
-		public static void DrawTexture(Rect position, Texture image) { }
-	}
-
-	public sealed class WWWForm
-	{
-		internal Dictionary<string, string> m_Fields = new Dictionary<string, string>();
-		public void AddField(string fieldName, string value) { m_Fields[fieldName] = value; }
-		public void AddField(string fieldName, int value) { m_Fields[fieldName] = value.ToString(CultureInfo.InvariantCulture); }
 	}
 
 	// Reads file:// addresses and local paths from disk; http and https addresses are answered by the
@@ -440,7 +378,6 @@ namespace UnityEngine
 		public float progress { get { return 1f; } }
 
 		public WWW(string url) : this(url, (byte[])null) { }
-		public WWW(string url, WWWForm form) : this(url, (byte[])null) { }
 		public WWW(string url, byte[] postData)
 		{
 			this.url = url;
@@ -458,9 +395,7 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(m_Bytes); } }
 		public byte[] bytes { get { return m_Bytes; } }
 		public Texture2D texture { get { Texture2D t = MakeTexture(m_Bytes); t.name = url; return t; } }
-		public void LoadImageIntoTexture(Texture2D tex) { Texture2D t = MakeTexture(m_Bytes); tex.width = t.width; tex.height = t.height; }
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
 
 		// A texture of the image's size, read from a PNG header; nothing else is decoded.
 		internal static Texture2D MakeTexture(byte[] data)
