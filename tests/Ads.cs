@@ -25,7 +25,7 @@ public class Ads
 	[Fact]
 	public void BannerShowsTheLocalAdThenTheServersAdWhoseImageAndSettingsAreStored()
 	{
-		string data = Game.NewDataFolder();
+		string data = TestHost.TempFolder();
 		Game.Start(data);
 		Game.Play("wait 1");
 		Assert.Equal("house_ad", Shown());

@@ -32,8 +32,15 @@ public static class TestHost
 	{
 		Engine.Reset();
 		NotificationCenter.Shutdown();
+		Application.persistentDataPath = TempFolder();
+	}
+
+	// A new empty folder under the system's temp folder.
+	public static string TempFolder()
+	{
 		string dir = Path.Combine(Path.GetTempPath(), "monsters-tests-" + System.Guid.NewGuid().ToString("N"));
-		Application.persistentDataPath = dir;
+		Directory.CreateDirectory(dir);
+		return dir;
 	}
 }
 

@@ -94,7 +94,7 @@ public class Menus
 	[Fact]
 	public void OptionsTogglesApplyAtOnceAreStoredAndApplyAgainAtTheNextStart()
 	{
-		string data = Game.NewDataFolder();
+		string data = TestHost.TempFolder();
 		Game.Start(data);
 		JALBEVIOAudioManager audio = JALBEVIOAudioManager.GetInstance();
 		Game.Play("wait 3", "click start_menu/options_button", "wait 1.5");

@@ -16,14 +16,9 @@ public static class Game
 {
 	public static List<string> Output = new List<string>();
 
-	public static string NewDataFolder()
-	{
-		return Path.Combine(Path.GetTempPath(), "monsters-tests-" + Guid.NewGuid().ToString("N"));
-	}
-
 	public static void Start(string dataFolder = null)
 	{
-		Environment.SetEnvironmentVariable("MONSTERS_DATA", dataFolder ?? NewDataFolder());
+		Environment.SetEnvironmentVariable("MONSTERS_DATA", dataFolder ?? TestHost.TempFolder());
 		TestHost.FreshEngine();
 		// A start is a new process: the audio manager (a plain singleton that outlives scenes) starts over too.
 		typeof(JALBEVIOAudioManager).GetField("m_Instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);

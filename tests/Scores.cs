@@ -47,7 +47,7 @@ public class Scores
 	[Fact]
 	public void BeatingTheBestOfAnEarlierRunPlaysThePersonalBestFanfare()
 	{
-		string data = Game.NewDataFolder();
+		string data = TestHost.TempFolder();
 		Game.Start(data);
 		Game.Play("wait 3");
 		MadnessGameToTally("24");
@@ -87,7 +87,7 @@ public class Scores
 	[Fact]
 	public void TheNextRunsSignInReadsTheBestBackFromTheLeaderboard()
 	{
-		string data = Game.NewDataFolder();
+		string data = TestHost.TempFolder();
 		Game.Start(data);
 		Game.Play("wait 3");
 		MadnessGameToTally("24");
@@ -120,7 +120,7 @@ public class Scores
 	[Fact]
 	public void EveryThirdLaunchUntilRatedSetsShowRateForTheStartMenu()
 	{
-		string data = Game.NewDataFolder();
+		string data = TestHost.TempFolder();
 		FieldInfo showRate = typeof(StateStart).GetField("m_ShowRate", BindingFlags.NonPublic | BindingFlags.Instance);
 		bool[] shown = new bool[4];
 		for (int launch = 0; launch < 4; launch++)

@@ -29,13 +29,6 @@ public static class Inspector
 		return go;
 	}
 
-	public static string TempFolder()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "monsters-tests-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	// The lines Debug writes while a runs.
 	public static List<string> Logged(Action a)
 	{
@@ -220,7 +213,7 @@ public class Services
 	public void FontSettingsAreWrittenToAndReadBackFromFontSettingsBin()
 	{
 		TestHost.FreshEngine();
-		string data = Inspector.TempFolder();
+		string data = TestHost.TempFolder();
 		Directory.CreateDirectory(Path.Combine(data, "Deploy"));
 		Application.dataPath = data;
 		TranslatorManager translator = Translations(true);
@@ -376,7 +369,7 @@ public class Services
 		Assert.False(root.transform.Find("UnlitPlayerWidget3D").gameObject.activeSelf);
 
 		// A 2 x 3 PNG on disk.
-		string file = Path.Combine(Inspector.TempFolder(), "avatar.png");
+		string file = Path.Combine(TestHost.TempFolder(), "avatar.png");
 		File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAADCAIAAAA2iEnWAAAAEElEQVR4nGP4z8AARAwoFABE0AX7pM/egAAAAABJRU5ErkJggg=="));
 		widget.SetPlayerPicture("file://" + file);
 		Engine.Frame();
@@ -488,7 +481,7 @@ public class Services
 		TestHost.FreshEngine();
 		AndroidJavaObject.PackageName = "com.gamestudio.g_monster_madness";
 		AndroidJavaObject.VersionName = "1.2";
-		Application.dataPath = Path.Combine(Inspector.TempFolder(), "monster_madness", "Assets").Replace('\\', '/');
+		Application.dataPath = Path.Combine(TestHost.TempFolder(), "monster_madness", "Assets").Replace('\\', '/');
 		try
 		{
 			Assert.Equal("com.gamestudio.g_monster_madness", BundleInfoBindings.BundleIdentifier);

@@ -55,33 +55,13 @@ namespace GooglePlayGames
         /// <summary>Keeps the highest progress (percent) reported for the achievement.</summary>
         public void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
-            if (!m_LocalUser.authenticated)
-            {
-                Answer(callback, false);
-                return;
-            }
-
-            List<Record> records = Load();
-            Record record = Find(records, "achievement", achievementID);
-            record.Value = Math.Max(record.Value, progress);
-            Save(records);
-            Answer(callback, true);
+            Update("achievement", achievementID, record => record.Value = Math.Max(record.Value, progress), callback);
         }
 
         /// <summary>Adds steps to an incremental achievement.</summary>
         public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
         {
-            if (!m_LocalUser.authenticated)
-            {
-                Answer(callback, false);
-                return;
-            }
-
-            List<Record> records = Load();
-            Record record = Find(records, "achievement", achievementID);
-            record.Steps += steps;
-            Save(records);
-            Answer(callback, true);
+            Update("achievement", achievementID, record => record.Steps += steps, callback);
         }
 
         /// <summary>Answers with the local player's achievements (empty when not signed in).</summary>
@@ -113,6 +93,12 @@ namespace GooglePlayGames
         /// <summary>Keeps the local player's best score on the board.</summary>
         public void ReportScore(long score, string board, Action<bool> callback)
         {
+            Update("score", board, record => record.Value = Math.Max(record.Value, score), callback);
+        }
+
+        /// <summary>Changes the local player's record of that kind and id and keeps it; refused before sign-in.</summary>
+        private void Update(string kind, string id, Action<Record> change, Action<bool> callback)
+        {
             if (!m_LocalUser.authenticated)
             {
                 Answer(callback, false);
@@ -120,8 +106,7 @@ namespace GooglePlayGames
             }
 
             List<Record> records = Load();
-            Record record = Find(records, "score", board);
-            record.Value = Math.Max(record.Value, score);
+            change(Find(records, kind, id));
             Save(records);
             Answer(callback, true);
         }
