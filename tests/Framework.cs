@@ -86,13 +86,18 @@ public class Framework
 	}
 
 	[Fact]
-	public void StateMachineUnknownStateLeavesAnEmptyStack()
+	public void StateMachineRefusesAnUnknownStateAndWithAnEmptyStackIgnoresEscape()
 	{
 		TestStateA a; TestStateB b;
 		StateMachineScript machine = Machine(out a, out b);
 		machine.SetState("Nowhere", StateAction.Change);
-		Assert.False(a.enabled);
-		Assert.Throws<System.ArgumentOutOfRangeException>(() => machine.GetCurrentState());
+		Assert.True(a.enabled);
+		Assert.Equal("A", machine.GetCurrentState());
+
+		// As the board's machine between clears: nothing on the stack, so Escape posts nothing.
+		machine.SetState("A", StateAction.Pop);
+		Engine.PressKey(KeyCode.Escape);
+		Assert.Empty(Inspector.Logged(() => Engine.Frame()));
 	}
 
 	[Fact]

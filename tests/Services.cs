@@ -96,6 +96,14 @@ public class Services
 		Engine.PressKey(KeyCode.C);
 		Engine.Frame();
 		Assert.DoesNotContain("Console Window", Engine.GuiLabels);
+
+		// A scene load keeps the console and its lines.
+		Engine.RegisterScene("Next", () => { });
+		Application.LoadLevel("Next");
+		Engine.Frame();
+		Engine.PressKey(KeyCode.C);
+		Engine.Frame();
+		Assert.Equal(new[] { "Console Window", "second" }, Engine.GuiLabels.GetRange(0, 2));
 	}
 
 	// ------------------------------------------------------------------ pause
@@ -204,6 +212,11 @@ public class Services
 		// "Welcome to the monster puzzle" at 10 a line: "Welcome to" is 10, "the monster" would be 11.
 		Assert.Equal("Welcome to\nthe\nmonster\npuzzle", welcome.text);
 
+		// Text before a "\n" marker counts its joining space too: "Round xxxxxxxxx" would be 15.
+		round.GetComponent<TextTranslator>().NumCharPerLine = 14;
+		round.GetComponent<TextTranslator>().SetTranslation("Round_%s", "xxxxxxxxx\\ncc");
+		Assert.Equal("Round\nxxxxxxxxx\ncc", round.text);
+
 		translator.CurrentLanguage = "GERMAN";
 		round.GetComponent<TextTranslator>().SetTranslation("Round_%s", 3);
 		Assert.Equal("Runde 3", round.text);
@@ -253,6 +266,17 @@ public class Services
 		Assert.Equal("Zombie", table.GetString(1, "NAME"));
 		Assert.Equal(12, table.GetInt(1, "LIVES"));
 		Assert.Equal(1.5f, table.GetFloat(0, "SPEED"));
+
+		// The same table with CRLF endings and a blank line gives the same rows.
+		string root = Engine.RepoRoot, dir = TestHost.TempFolder();
+		Directory.CreateDirectory(Path.Combine(dir, "Resources"));
+		File.WriteAllText(Path.Combine(dir, "Resources", "crlf.txt"), "NAME|LIVES|SPEED\r\nGhost|3|1.5\r\n\r\nZombie|12|0.25\r\n");
+		Engine.RepoRoot = dir;
+		table = new TextAssetDatabaseReader();
+		try { Assert.True(table.LoadDatabase("crlf")); }
+		finally { Engine.RepoRoot = root; }
+		Assert.Equal(2, table.Count);
+		Assert.Equal(12, table.GetInt(1, "LIVES"));
 	}
 
 	[Fact]

@@ -53,8 +53,8 @@ public class Visuals
 		Near(new Vector2(0f, 0f), Offset(sprite));
 
 		ManagerSprite backwards = Sprite(s => s.PlayBackwards = true);
-		Frames(4);      // 0.133 s: 4 - 1 = frame 3
-		Near(new Vector2(0.75f, 0f), Offset(backwards));
+		Frames(4);      // 0.133 s: 4 - 1 - 1 = frame 2
+		Near(new Vector2(0.5f, 0f), Offset(backwards));
 	}
 
 	[Fact]
@@ -171,6 +171,11 @@ public class Visuals
 		Vector2[] line = { new Vector2(0f, 5f), new Vector2(10f, 5f) };
 		bezier.InitBezierCurve(line, 1f, BezierCurveAction2D.MovementStyle.MS_SMOOTH_START, 0.5f);
 		Near(new Vector2(1.25f, 5f), bezier.UpdatePosition(0.25f));
+
+		// Smoothed end: at three quarters, lambda 1 - 0.25 * (0.25 / 0.5) = 0.875; it ends on the last point.
+		bezier.InitBezierCurve(line, 1f, BezierCurveAction2D.MovementStyle.MS_SMOOTH_END, 0.5f);
+		Near(new Vector2(8.75f, 5f), bezier.UpdatePosition(0.75f));
+		Near(new Vector2(10f, 5f), bezier.UpdatePosition(0.25f));
 	}
 
 	[Fact]
@@ -180,6 +185,7 @@ public class Visuals
 		Near(new Vector2(10f, 10f), BezierCurveAction2D.CalculateBezier(curve, 0.5f));
 		Vector2[] line = { new Vector2(0f, 5f), new Vector2(10f, 5f) };
 		Near(new Vector2(1.25f, 5f), BezierCurveAction2D.BezierCurveCalculator(line, 0.25f, BezierCurveAction2D.MovementStyle.MS_SMOOTH_START, 0.5f));
+		Near(new Vector2(10f, 5f), BezierCurveAction2D.BezierCurveCalculator(line, 1f, BezierCurveAction2D.MovementStyle.MS_SMOOTH_END, 0.5f));
 	}
 
 	[Fact]

@@ -104,10 +104,9 @@ public class BezierCurveAction2D : MonoBehaviour
                     // lambda again on every pass, so each control point gets the same value.
                     if (m_fLambda >= (1.0f - m_fPercentSmooth))
                     {
-                        // At lambda 1 the factor is 0, so the result collapses to the first point
-                        // rather than the last. With smooth 0.2 and lambda 0.9, the first pass
-                        // gives 0.9 * 0.5 = 0.45.
-                        fAdjustedLambda = m_fLambda * ((1.0f - m_fLambda) / m_fPercentSmooth);
+                        // The mirror of the smooth start: it slows into the last point and ends on
+                        // it. With smooth 0.2 and lambda 0.9 it gives 1 - 0.01 / 0.2 = 0.95.
+                        fAdjustedLambda = 1.0f - (1.0f - m_fLambda) * ((1.0f - m_fLambda) / m_fPercentSmooth);
                     }
                 }
                 else if (m_eMoveStyle == MovementStyle.MS_SMOOTH_START) // Smooth the start of our curve   : GOOD
@@ -216,7 +215,7 @@ public class BezierCurveAction2D : MonoBehaviour
                 {
                     if (fLambda >= (1.0f - fPercentSmooth))
                     {
-                        fAdjustedLambda = fLambda * ((1.0f - fLambda) / fPercentSmooth);
+                        fAdjustedLambda = 1.0f - (1.0f - fLambda) * ((1.0f - fLambda) / fPercentSmooth);
                     }
                 }
                 else if (eStyle == MovementStyle.MS_SMOOTH_START) // Smooth the start of our curve   : GOOD

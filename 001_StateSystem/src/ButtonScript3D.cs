@@ -303,11 +303,11 @@ public class ButtonScript3D : MonoBehaviour
 	
 	#region Methods
 	/// <summary>
-	/// Unlike Enable, this changes no visuals and leaves the visible-enabled flag alone.
+	/// Unlike Enable, this changes no visuals and leaves the visible-enabled flag and the toggle
+	/// state alone, so a toggle keeps the state its look shows.
 	/// </summary>
 	public void EnableInput()
 	{
-		m_bToggleState = false;
 		m_bEnabled = true; 
 		m_bIgnoreInput = false;
 	}

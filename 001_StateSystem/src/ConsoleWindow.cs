@@ -81,6 +81,8 @@ public class ConsoleWindow
 		if( m_ConsoleWindow == null )
 		{
 			m_ConsoleWindow = new GameObject( "ConsoleWindow" );
+			// kept across scene loads, as the static instance that made it is
+			Object.DontDestroyOnLoad( m_ConsoleWindow );
 			m_ConsoleWindow.transform.position = new Vector3( 0.0f, 0.0f, 0.0f );
 			
 			m_ConsoleWindow.AddComponent<ConsoleWindowObject>();

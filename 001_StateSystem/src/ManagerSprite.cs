@@ -116,9 +116,8 @@ public class ManagerSprite : MonoBehaviour
 	    // Determine our current frame	    
          if(PlayBackwards == true)
          {
-             // At timer zero this yields m_NumFrames, which the range check below turns into frame
-             // 0.
-             m_nCurrentFrame =  m_NumFrames - (int)((m_fFrameTimer / fTotalSeconds) * (float)m_NumFrames);
+             // The forward order reversed: the last frame at timer zero, frame 0 at the end.
+             m_nCurrentFrame =  m_NumFrames - 1 - (int)((m_fFrameTimer / fTotalSeconds) * (float)m_NumFrames);
          }
          else
          {

@@ -31,11 +31,10 @@ public class StateMachineScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	public virtual void Update() {
-		if(Input.GetKeyDown(KeyCode.Escape))
+		// A machine with an empty stack (the board's, between clears) posts nothing on Escape.
+		if(Input.GetKeyDown(KeyCode.Escape) && m_vCurrentStates.Count > 0)
 		{
 			string _command = string.Empty;
-			// GetCurrentState throws if the stack is empty, e.g. after a failed ChangeState, so
-			// Escape needs at least one active state.
 			if(GetCurrentState() == "StatePlay")
 			{
 				_command = "ResumeClicked";
@@ -82,6 +81,13 @@ public class StateMachineScript : MonoBehaviour {
 	}
 	
 	private void ChangeState(string sName) {
+		// find the new state first; an unknown name leaves the machine as it was
+		StateBaseScript vNewState = GetState(sName);
+		if( vNewState == null ) {
+			Debug.Log("STATE " + sName + " DOES NOT EXIST");
+			return;
+		}
+		
 		// turn off all current states
 		List<StateBaseScript> vStates = new List<StateBaseScript>( m_vCurrentStates );
 		foreach( StateBaseScript vState in vStates ) {
@@ -90,14 +96,6 @@ public class StateMachineScript : MonoBehaviour {
 		
 		// clear current states
 		m_vCurrentStates.Clear();
-		
-		// find state and push to current stack
-		StateBaseScript vNewState = GetState(sName);
-		// On an unknown name the old states stay disabled and the stack stays empty.
-		if( vNewState == null ) {
-			Debug.Log("STATE " + sName + " DOES NOT EXIST");
-			return;
-		}
 		
 		// enable it!
 		m_vCurrentStates.Add(vNewState);

@@ -31,9 +31,8 @@ public class TextAssetDatabaseReader
             String[] strArr = localizeFile.text.Split('\n');
             for (int i = 0; i < strArr.Length; ++i)
             {
-                // Empty lines are skipped, but a whitespace-only line such as a lone '\r' still
-                // becomes a row.
-                if (strArr[i].Length > 0)
+                // Blank lines are skipped, a lone '\r' of a CRLF file too.
+                if (strArr[i].Trim().Length > 0)
                 {
                     String[] record = strArr[i].Split('|');
                     // Line 0 is always the header, even when lines are skipped, so blank lines

@@ -497,7 +497,7 @@ public class TextTranslator : MonoBehaviour {
                 string szSubString = WordToAdd.Substring(0,iNewLinePos);
                 // Text before a literal "\n" that would overflow the current line first gets its
                 // own break, so it starts on a fresh line.
-                if (m_nCharCount + szSubString.Length > NumCharPerLine) {
+                if (m_nCharCount + (iWhichWord > 0 ? 1 : 0) + szSubString.Length > NumCharPerLine) {
                     m_ResultString += Environment.NewLine;
                     iWhichWord = 0;
                 }
