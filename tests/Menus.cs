@@ -82,7 +82,14 @@ public class Menus
 		Game.Play("click start_menu/studio_button", "wait 1", "key Escape", "wait 1");
 		Assert.Null(Game.Find("MenuDrabenex"));
 
-		Game.Play("click start_menu/start_button", "wait 8", "key Escape", "wait 0.5");
+		// During the round intro the exit button takes no input, so Escape does nothing.
+		Game.Play("click start_menu/start_button", "wait 3", "key Escape", "wait 5");
+		Assert.Null(Game.Find("ExitPrompt(Clone)"));
+		// After a clear the board's machine has no state; Escape still opens the prompt.
+		Board.Colours(Board.With(Board.Checkered(), 'a', (0, 0), (1, 0)));
+		Board.Tap(0, 0);
+		Board.Tap(0, 0);
+		Game.Play("wait 1", "key Escape", "wait 0.5");
 		Assert.NotNull(Game.Find("ExitPrompt(Clone)"));
 		Assert.False(BoardTakesInput());
 		Game.Play("key Escape", "wait 0.5");
@@ -138,16 +145,22 @@ public class Menus
 		Game.Play("tap", "wait 1");
 		Assert.Null(Game.Find("CreditsScreen"));
 		Assert.False(Game.Find<ButtonScript3D>(Options + "Credits").IgnoreInput);
+		// The toggles keep the state they show: music on, so a click turns it off.
+		Game.Play("click " + Options + "Toggle_Music");
+		Assert.Equal(1, PlayerPrefs.GetInt("MusicSetting"));
+		Assert.NotNull(Game.Find(Options + "Toggle_Music/off"));
 		Game.NoExceptions();
 	}
 
 	[Fact]
-	public void StudioPageOpensItsLinkAndBackClosesIt()
+	public void StudioPageOpensItsLinksAndBackClosesIt()
 	{
 		Game.Start();
 		Game.Play("wait 3", "click start_menu/studio_button", "wait 1");
 		Assert.True(Game.Find<ButtonScript3D>("start_menu/studio_button").IgnoreInput);
-		Game.Play("click MenuDrabenex/MoreGames");
+		Game.Play("click MenuDrabenex/DrabenexWeb", "wait 0.5", "click MenuDrabenex/Facebook", "wait 0.5", "click MenuDrabenex/MoreGames");
+		Assert.Contains("[browser] open http://www.gamestudio.example/", Game.Output);
+		Assert.Contains("[browser] open https://www.facebook.com/gamestudio", Game.Output);
 		Assert.Contains("[browser] open http://www.amazon.com/gp/mas/dl/android?asin=B00O3GTP08&showAll=1", Game.Output);
 
 		Game.Play("click MenuDrabenex/Back", "wait 1");

@@ -85,11 +85,13 @@ public class PowerUps
 			|| b.transform.parent.GetComponent<ManagerSlots>().Get_iY() == 3).ToList();
 		List<ManagerBox> others = Board.Manager.GetBoxes().Except(cross).ToList();
 
+		int score = Board.Score();
 		Game.Play("click row_bomb(Clone)/row_bomb_button");
 		Assert.NotNull(Game.Find("CrossBombText(Clone)"));
 		Board.Tap(4, 3);
 		Game.Play("wait 0.5");
 		Assert.Equal(15, cross.Count);
+		Assert.Equal(score + 15 * 500, Board.Score());
 		Assert.All(cross, b => Assert.True(b == null));
 		Assert.All(others, b => Assert.True(b != null));
 		Assert.Equal("1", Count("row_bomb(Clone)/row_bomb_button"));

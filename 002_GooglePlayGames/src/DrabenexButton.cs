@@ -110,13 +110,13 @@ public class DrabenexButton : MonoBehaviour {
     }
 
     void OpenWebpageForPlatform(string url, bool useExternalBrowser) {
-        // Android and external links always go through OpenURL; on iPhone the in-app route waits
-        // on the coroutine, and on other platforms nothing opens and m_IsRunning stays set.
-        if (useExternalBrowser || UnityEngine.Application.platform == RuntimePlatform.Android) {
+        // External links and every platform but iPhone go through OpenURL; on iPhone the in-app
+        // route waits on the coroutine.
+        if (useExternalBrowser || UnityEngine.Application.platform != RuntimePlatform.IPhonePlayer) {
             UnityEngine.Application.OpenURL(url);
             m_IsLaunched = true;
         }
-        else if (UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer) {
+        else {
             StartCoroutine(ShowWebpage(url));
         }
     }

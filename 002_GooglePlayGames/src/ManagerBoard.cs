@@ -1987,12 +1987,12 @@ public class ManagerBoard : MonoBehaviour
         
         ManagerSlots refSlot = m_vSelected[0];
         
-        // Collects the left, up and right arms from the neighbours outward. The down arm starts at
-        // the selected slot itself, so the centre is included once and runs to row 0.
+        // Collects the four arms from the neighbours outward; the centre is already selected, so
+        // each box is scored once.
         SubCrossBomb(GetSlot(refSlot.Get_iX() - 1, refSlot.Get_iY()),-1, 0);
         SubCrossBomb(GetSlot(refSlot.Get_iX(), refSlot.Get_iY() + 1),0, 1);
         SubCrossBomb(GetSlot(refSlot.Get_iX() + 1, refSlot.Get_iY()), 1, 0);
-        SubCrossBomb(m_vSelected[0], 0, -1);
+        SubCrossBomb(GetSlot(refSlot.Get_iX(), refSlot.Get_iY() - 1), 0, -1);
         
 
         return m_vCrossBombSlots;
@@ -2002,7 +2002,9 @@ public class ManagerBoard : MonoBehaviour
     {
         if (null == _currentSlot)
             return;
-        m_vCrossBombSlots.Add(_currentSlot);
+        // Only slots holding a box are removed, so only they are scored.
+        if (_currentSlot.GetBox() != null)
+            m_vCrossBombSlots.Add(_currentSlot);
 
         // Follows one direction until GetSlot returns null at the board edge.
         ManagerSlots temp = GetSlot(_currentSlot.Get_iX() + _left, _currentSlot.Get_iY() + _right);

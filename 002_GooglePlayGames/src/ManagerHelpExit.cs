@@ -163,8 +163,8 @@ public class ManagerHelpExit : MonoBehaviour
 		{// this is the confirmaion as the exit button has been clicked.
 			CancelQuit();
 		}
-		else if (m_ExitButtonManager.IsVisiblyEnabled)
-		{
+		else if (m_ExitButtonManager.gameObject.active && !m_ExitButtonManager.IgnoreInput)
+		{// only when the exit button itself could be pressed, not during the round intro
 			ExitClicked();
 		}
 	}
