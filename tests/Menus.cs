@@ -13,13 +13,6 @@ public class Menus
 {
 	const string Options = "Menu_Base(Clone)/help_box/Menu_Options(Clone)/";
 
-	// Start a classic game and wait until the round intro has enabled input, the clock and the help/exit buttons.
-	static void StartRound()
-	{
-		Game.Start();
-		Game.Play("wait 3", "click start_menu/start_button", "wait 8");
-	}
-
 	static float TimeLeft() { return Game.Find<ManagerTimer>("helper_objects").GetTimeLeft(); }
 
 	static bool BoardTakesInput()
@@ -33,7 +26,7 @@ public class Menus
 	[Fact]
 	public void HelpPausesTheRoundAndResumeGoesOn()
 	{
-		StartRound();
+		Board.StartGame();
 		Game.Play("click GUI/help_exit/help_button/help_button", "wait 0.5");
 		float left = TimeLeft();
 		Game.Play("wait 2");
@@ -53,7 +46,7 @@ public class Menus
 	[Fact]
 	public void ExitPromptNoBringsPlayBackAndYesLeavesForTheMenu()
 	{
-		StartRound();
+		Board.StartGame();
 		Game.Play("click GUI/help_exit/exit_button/exit_button", "wait 0.5");
 		float left = TimeLeft();
 		Game.Play("wait 1");
