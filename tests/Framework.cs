@@ -22,7 +22,8 @@ public class TestStateB : TestStateA { }
 public class TestObserver : MonoBehaviour
 {
 	public int Pings;
-	void Ping(Notification n) { Pings++; }
+	public bool LeaveOnPing;
+	void Ping(Notification n) { Pings++; if (LeaveOnPing) NotificationCenter.DefaultCenter().RemoveObserver(gameObject, "Ping"); }
 }
 
 public static class TestHost
@@ -113,6 +114,15 @@ public class Framework
 		NotificationCenter.DefaultCenter().RemoveObserver(go, "Ping");
 		NotificationCenter.DefaultCenter().PostNotification(null, "Ping");
 		Assert.Equal(1, observer.Pings);
+
+		// One that leaves while handling the post does not make the next one miss it.
+		GameObject first = new GameObject("first"), second = new GameObject("second");
+		first.AddComponent<TestObserver>().LeaveOnPing = true;
+		TestObserver next = second.AddComponent<TestObserver>();
+		NotificationCenter.DefaultCenter().AddObserver(first, "Ping");
+		NotificationCenter.DefaultCenter().AddObserver(second, "Ping");
+		NotificationCenter.DefaultCenter().PostNotification(null, "Ping");
+		Assert.Equal(1, next.Pings);
 
 		// A post that nobody observes is only logged.
 		NotificationCenter.DefaultCenter().PostNotification(null, "Nobody");

@@ -102,9 +102,11 @@ public class NotificationCenter
 		}
 		
 		ArrayList destroyedObservers = new ArrayList();
-		for(int i = 0; i < observers.Count; i++) {
+		// A copy, so an observer that removes itself or another while handling does not shift the rest.
+		object[] entries = observers.ToArray();
+		for(int i = 0; i < entries.Length; i++) {
 			
-			object entry = observers[i];
+			object entry = entries[i];
 			// Only a true null reference is collected; destroyed GameObjects fail the Unity null
 			// check below and are skipped but kept in the list.
 			if (object.ReferenceEquals(entry, null)) {
