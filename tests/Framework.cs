@@ -144,5 +144,12 @@ public class Framework
 		Assert.Equal(0, PlayerPrefs.GetInt("missing"));
 		Assert.Equal(-1, data.GetIntData(CrossPlatformData.DataNamespace.Game, "missing_int"));
 		Assert.True(PlayerPrefs.HasKey("missing_int"));
+
+		// Each increment adds to the progress so far: 10 and 10 of 1000 boxes make 2%.
+		Social.localUser.Authenticate(null);
+		Engine.Frame();
+		data.IncrementAchievement("challenge_24", 10);
+		data.IncrementAchievement("challenge_24", 10);
+		Assert.Contains("  challenge_24: 2%", Inspector.Logged(() => Social.ShowAchievementsUI()));
 	}
 }

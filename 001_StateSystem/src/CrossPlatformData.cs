@@ -248,7 +248,8 @@ public class CrossPlatformData : MonoBehaviour
         if (AchievementLimit > 0)
         {
 			//now get our new value.
-			float ProgressValue = ((float)IncrementValue / (float)AchievementLimit)*100.0f;
+			float ProgressValue = PlayerPrefs.GetFloat(AchievementName + "_total_percent") + ((float)IncrementValue / (float)AchievementLimit)*100.0f;
+			SetFloatData(DataNamespace.Player, ProgressValue, AchievementName + "_total_percent", PlayerNumber);
 			
             // Ok, well we've gotten more data and need a new event value. Give an update the value
 			Social.ReportProgress(AchievementName, ProgressValue, delegate(bool success) {
