@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -266,6 +267,11 @@ public class Services
 		Assert.Equal("Zombie", table.GetString(1, "NAME"));
 		Assert.Equal(12, table.GetInt(1, "LIVES"));
 		Assert.Equal(1.5f, table.GetFloat(0, "SPEED"));
+		// The same on a machine whose decimal separator is a comma.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { Assert.Equal(0.25f, table.GetFloat(1, "SPEED")); }
+		finally { CultureInfo.CurrentCulture = culture; }
 
 		// The same table with CRLF endings and a blank line gives the same rows.
 		string root = Engine.RepoRoot, dir = TestHost.TempFolder();

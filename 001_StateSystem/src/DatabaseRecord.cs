@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 /// <summary>
@@ -26,14 +27,14 @@ class DatabaseRecord
 
 	public int GetInt(int nIndex)
 	{
-		// Convert uses the current culture, so values with decimals or separators may parse
-		// differently per machine.
-		return Convert.ToInt32(m_DataList[nIndex]);
+		// Read in the invariant culture, so a table value parses the same whatever the
+		// machine's decimal separator.
+		return Convert.ToInt32(m_DataList[nIndex], CultureInfo.InvariantCulture);
 	}
 
 	public float GetFloat(int nIndex)
 	{
-		return Convert.ToSingle(m_DataList[nIndex]);
+		return Convert.ToSingle(m_DataList[nIndex], CultureInfo.InvariantCulture);
 	}
 
 }
