@@ -4,6 +4,7 @@ using System.Collections.Generic;
 public class TimeGlob : MonoBehaviour {
     private bool m_Paused;
     private bool m_ReadyForMenuPrompts;
+    private bool m_PausedOnFocusLost;
     /// <summary>
     /// Unity's default physics step; ResumeGame() restores these values after a pause.
     /// </summary>
@@ -90,15 +91,15 @@ public class TimeGlob : MonoBehaviour {
     }
 
     public void OnApplicationFocus (bool _Infocus) {
-        // Windows and Linux players ignore focus changes; other platforms resume on focus and
-        // pause on losing focus.
+        // Windows and Linux players ignore focus changes; other platforms pause on losing focus
+        // and resume on focus only the pause that losing it made, so a player's pause stays.
         if (Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.LinuxPlayer) {return;}
         if (_Infocus) {
-            ResumeGame ();
+            if (m_PausedOnFocusLost) {m_PausedOnFocusLost = false; ResumeGame ();}
         }else {
             // A pause on losing focus happens only when m_ReadyForMenuPrompts is true; nothing in
             // this class sets it.
-            if (m_ReadyForMenuPrompts) {PauseGame();}
+            if (m_ReadyForMenuPrompts && !m_Paused) {PauseGame(); m_PausedOnFocusLost = true;}
         }
     }
 
