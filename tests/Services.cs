@@ -184,6 +184,12 @@ public class Services
 		translator.CurrentLanguage = "KLINGON";
 		Assert.Equal("GERMAN", translator.CurrentLanguage);
 		Assert.Equal("Runde", translator.GetTranslation("Round"));
+
+		// From a file path too, and the file is closed after.
+		string file = Path.Combine(TestHost.TempFolder(), "translations.utf8");
+		File.Copy(Path.Combine(Engine.RepoRoot, "Resources", "CrossplatformData", "translations.txt"), file);
+		Assert.True(new TranslatorManager().Initialize(file, "GERMAN"));
+		File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
 	}
 
 	[Fact]

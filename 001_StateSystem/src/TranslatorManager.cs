@@ -303,7 +303,7 @@ public class TranslatorManager
     {
         try
         {
-            StreamReader reader = new StreamReader(szFile);
+            using StreamReader reader = new StreamReader(szFile);
 
             ParseLanguages(m_Languages, reader);
 
