@@ -238,7 +238,11 @@ public class Services
 		Application.dataPath = data;
 		TranslatorManager translator = Translations(true);
 		TextMesh title = Text("title", "Round");
+		title.fontStyle = FontStyle.Bold;
 		Engine.Frame();
+		// With no changed settings stored, applying them keeps the text's own look.
+		title.GetComponent<TextTranslator>().UseFontSettings();
+		Assert.Equal(FontStyle.Bold, title.fontStyle);
 
 		// What the font settings editor does: change the look, mark it modified, store and write it.
 		title.fontSize = 24;

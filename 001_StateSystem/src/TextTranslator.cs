@@ -113,11 +113,13 @@ public class TextTranslator : MonoBehaviour {
         if (GetComponent<TextMesh>()) {
             m_defaultFontSettings.szFontname = GetComponent<TextMesh>().font.name;
             m_defaultFontSettings.nFontSize = GetComponent<TextMesh>().fontSize;
+            m_defaultFontSettings.fsFontStyle = GetComponent<TextMesh>().fontStyle;
             m_defaultFontSettings.szFontMaterialName = GetComponent<MeshRenderer>().material.name;
             m_defaultFontSettings.taAlignment = GetComponent<TextMesh>().alignment;
         }else {
             m_defaultFontSettings.szFontname = GetComponent<GUIText>().font.name;
             m_defaultFontSettings.nFontSize = GetComponent<GUIText>().fontSize;
+            m_defaultFontSettings.fsFontStyle = GetComponent<GUIText>().fontStyle;
             m_defaultFontSettings.szFontMaterialName = GetComponent<GUIText>().material.name;
             m_defaultFontSettings.taAlignment = GetComponent<GUIText>().alignment;
         }
