@@ -488,6 +488,9 @@ public class Services
 		Assert.True(Shows(button, "normal"));
 		Engine.Run(20 * Engine.FrameStep);
 		Assert.True(flash.activeSelf);
+		// Disabled while the flash shows: the flash goes with the other looks.
+		NotificationCenter.DefaultCenter().PostNotification(null, "Disable", button.gameObject);
+		Assert.False(flash.activeSelf);
 	}
 
 	[Fact]

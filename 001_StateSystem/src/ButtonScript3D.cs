@@ -202,6 +202,8 @@ public class ButtonScript3D : MonoBehaviour
 				NormalObject.SetActive( false );
 			if( DisabledObject )
 				DisabledObject.SetActive( true );
+			if( FlashObject )
+				FlashObject.SetActive( false );
 			
 			m_bEnabled = false;
 			m_bVisiblyEnabled = false;
@@ -265,6 +267,8 @@ public class ButtonScript3D : MonoBehaviour
 				NormalObject.SetActive( false );
 			if( DisabledObject )
 				DisabledObject.SetActive( true );
+			if( FlashObject )
+				FlashObject.SetActive( false );
 
 		}
 		m_bEnabled = false;
