@@ -179,9 +179,7 @@ public class CrossPlatformTranslations : MonoBehaviour
                 case AvailableLanguages.CL_FRENCHCANADIAN: tLanguageString = "FRENCHCANADIAN"; break;
                 case AvailableLanguages.CL_GERMAN: tLanguageString = "GERMAN"; break;
                 case AvailableLanguages.CL_GREEK: tLanguageString = "GREEK"; break;
-                // Hungarian currently loads the Greek key, so selecting it in the Editor shows
-                // Greek text.
-                case AvailableLanguages.CL_HUNGARIAN: tLanguageString = "GREEK"; break;
+                case AvailableLanguages.CL_HUNGARIAN: tLanguageString = "HUNGARIAN"; break;
                 case AvailableLanguages.CL_IRISH: tLanguageString = "IRISH"; break;
                 case AvailableLanguages.CL_ITALIAN: tLanguageString = "ITALIAN"; break;
                 case AvailableLanguages.CL_JAPANESE: tLanguageString = "JAPANESE"; break;
