@@ -107,9 +107,8 @@ public class NotificationCenter
 		for(int i = 0; i < entries.Length; i++) {
 			
 			object entry = entries[i];
-			// Only a true null reference is collected; destroyed GameObjects fail the Unity null
-			// check below and are skipped but kept in the list.
-			if (object.ReferenceEquals(entry, null)) {
+			// The Unity null check, so destroyed GameObjects are collected as well as true nulls.
+			if ((GameObject)entry == null) {
 				// keep a list of the destroyed observers
 				destroyedObservers.Add(entry);		
 			} else {
