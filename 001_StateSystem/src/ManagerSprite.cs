@@ -143,8 +143,8 @@ public class ManagerSprite : MonoBehaviour
 	{
 		  m_nCurrentFrame = _FrameIndex;        
           float fTotalSeconds = (float)m_NumFrames / (float)FPS;
-          // Seeks the timer to the frame start; e.g. frame 3 at 15 FPS with scale 1 gives 0.2 s.
-          m_fFrameTimer = (fTotalSeconds / (float)m_NumFrames) * m_TimeScale * m_nCurrentFrame;
+          // Seeks the timer (already in scaled time) to the frame start; e.g. frame 3 at 15 FPS gives 0.2 s.
+          m_fFrameTimer = (fTotalSeconds / (float)m_NumFrames) * m_nCurrentFrame;
 
           renderer.material.SetTextureOffset("_MainTex", new Vector2(m_Frames[m_nCurrentFrame].x, m_Frames[m_nCurrentFrame].y));
           renderer.material.SetTextureScale("_MainTex", new Vector2(m_Frames[m_nCurrentFrame].width, m_Frames[m_nCurrentFrame].height));        
@@ -172,7 +172,7 @@ public class ManagerSprite : MonoBehaviour
 
             // Recalculate the frame perception so that it doesn't jump around
             float fTotalSeconds = (float)m_NumFrames / (float)FPS;
-            m_fFrameTimer = fTotalSeconds / (float)m_NumFrames * m_TimeScale * m_nCurrentFrame;
+            m_fFrameTimer = fTotalSeconds / (float)m_NumFrames * m_nCurrentFrame;
 
             // Set the UVs for the current frame
             // NOTE: I have to use sharedMaterial or else my frames are mirrored for some reason
