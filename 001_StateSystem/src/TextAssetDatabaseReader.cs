@@ -94,8 +94,7 @@ public class TextAssetDatabaseReader
         int nColumnIndex = m_ColumnNames.IndexOf(columnName);
         if (nColumnIndex == -1)
         {
-            // This indexes column 0 and throws if no header was ever loaded.
-            Debug.Log("Equals = " + m_ColumnNames[0].Equals(columnName));
+            Debug.Log("Equals = " + (m_ColumnNames.Count > 0 && m_ColumnNames[0].Equals(columnName)));
             if (Debug.isDebugBuild)
                 Debug.LogError("Error! Could not find a column named \"" + columnName + "\"");
             return String.Empty;
