@@ -172,6 +172,8 @@ public class TextTranslator : MonoBehaviour {
             //Remove any post low/med/hi designation so it creates a legal folder
             int i = FS.szFontname.IndexOf('_');
             string szFolderName = FS.szFontname;
+            // A plain font takes size and style again, whatever font came before it.
+            m_bDynamicUsable = true;
             if (i >= 0 && FS.szFontname.Length > 0){
                 szFolderName = FS.szFontname.Substring(0, i);
                 m_bDynamicUsable = false;
@@ -217,6 +219,7 @@ public class TextTranslator : MonoBehaviour {
             //Remove any post low/med/hi designation so it creates a legal folder
             int i = FS.szFontname.IndexOf('_');
             string szFolderName = FS.szFontname;
+            m_bDynamicUsable = true;
             if (i >= 0 && FS.szFontname.Length > 0){
                 szFolderName = FS.szFontname.Substring(0, i);
                 m_bDynamicUsable = false;
