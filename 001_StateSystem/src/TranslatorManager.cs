@@ -182,7 +182,7 @@ public class TranslatorManager
                 {
                     szFont = Application.dataPath + '/' + m_szFontSettingsFileName;
                 }
-                FileStream stream = File.Open(szFont, FileMode.Open, FileAccess.Read);
+                using FileStream stream = File.Open(szFont, FileMode.Open, FileAccess.Read);
                 BinaryReader reader = new BinaryReader(stream);
 
                 int nKeyStrings = 0;
@@ -466,7 +466,7 @@ public class TranslatorManager
             // string.Empty and therefore still passes this check.
             if (fs.szTranslation != string.Empty)
             {
-                szResult += pair.Key.Key + ", " + pair.Key.Value + ", " + pair.Value + "\n";
+                szResult += pair.Key.Key + ", " + pair.Key.Value + ", " + pair.Value.szTranslation + "\n";
             }
         }
 
