@@ -86,8 +86,13 @@ public class PlayerWidget3D : MonoBehaviour
         
         // Grab the pic
         WWW www = new WWW(tLocation.OriginalString);
-        // The texture is assigned without checking the download for errors.
+        // The download is checked for errors; a failed one leaves the photo as it was.
         yield return www;
+        if (www.error != null)
+        {
+            Debug.LogError("*****CANT LOAD PICTURE***** " + www.error);
+            yield break;
+        }
 
         Transform litChild = transform.FindChild("PlayerPhotoGeneric3D");
         if (litChild)
