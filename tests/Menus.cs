@@ -70,7 +70,12 @@ public class Menus
 	public void EscapeClosesTheMenusAndInPlayOpensThenClosesTheExitPrompt()
 	{
 		Game.Start();
-		Game.Play("wait 3", "click start_menu/options_button", "wait 1.5", "key Escape", "wait 1");
+		Game.Play("wait 3", "click start_menu/options_button", "wait 1.5");
+		// Back in the pack manager only leaves it; the next Back closes the menu.
+		NotificationCenter.DefaultCenter().PostNotification(null, "ManageMonstersSettings");
+		Game.Play("key Escape", "wait 1");
+		Assert.NotNull(Game.Find("Menu_Base(Clone)"));
+		Game.Play("key Escape", "wait 1");
 		Assert.Null(Game.Find("Menu_Base(Clone)"));
 		Game.Play("click start_menu/studio_button", "wait 1", "key Escape", "wait 1");
 		Assert.Null(Game.Find("MenuDrabenex"));

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Back handling for spawned menus; m_Dissabled makes one press work at most once for each
-/// instance.
+/// Back handling for spawned menus; m_Dissabled makes the closing press work at most once for
+/// each instance.
 /// </summary>
 public class MenuBase : MonoBehaviour {
     private bool m_Dissabled;
@@ -18,6 +18,7 @@ public class MenuBase : MonoBehaviour {
         // Inside the pack manager, back only leaves that mode and the menu stays open.
         if(ManagerPacks.GetInPackManager()) {
             ManagerPacks.SetInPackManager(false);
+            m_Dissabled = false;
             return;
         }
         // A parented menu plays its legacy outro, while a menu at the root uses its Animator.
