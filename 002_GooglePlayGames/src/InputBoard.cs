@@ -42,7 +42,7 @@ public class InputBoard : MonoBehaviour {
 
         ManagerSlots vSelectedSlot;
         vSelectedSlot = _message.data as ManagerSlots;
-        if(null == vSelectedSlot) return;
+        if(null == vSelectedSlot || null == vSelectedSlot.GetBox()) return;
 
         DissableInput();
         SlotSelected(vSelectedSlot);
