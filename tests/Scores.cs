@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
@@ -98,6 +99,12 @@ public class Scores
 		Game.Play("wait 1");
 		Assert.True(Social.localUser.authenticated);
 		Assert.Equal(1250, PlayerPrefs.GetInt("PlayerScore_Madness"));
+
+		// The other way round: a best that the leaderboard lacks is reported to it at sign-in.
+		File.Delete(Path.Combine(data, "playgames.txt"));
+		Game.Start(data);
+		Game.Play("wait 3", "click start_menu/GameCenterButton", "click start_menu/GameCenterExpand/GCLeaderboards");
+		Assert.Contains("  1. local_player 1250", Game.Output);
 		Game.NoExceptions();
 	}
 

@@ -248,6 +248,10 @@ public class ManagerScore : MonoBehaviour
 					Social.ReportScore(localClassicScore, m_ClassicLeaderboardId, result => {});
 				}
 			}
+			if (leaderboardClassic.scores.Length == 0 && localClassicScore >= 0)
+			{
+				Social.ReportScore(localClassicScore, m_ClassicLeaderboardId, result => {});
+			}
 			LoadMadnessScore();
 		});
 	}
@@ -270,6 +274,10 @@ public class ManagerScore : MonoBehaviour
 				{
 					Social.ReportScore(localMadnessScore, m_MadnessLeaderboardId, result => {});
 				}
+			}
+			if (leaderboardMadness.scores.Length == 0 && localMadnessScore >= 0)
+			{
+				Social.ReportScore(localMadnessScore, m_MadnessLeaderboardId, result => {});
 			}
 		});
 	}
