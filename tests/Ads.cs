@@ -37,6 +37,12 @@ public class Ads
 		Assert.Equal(1, PlayerPrefs.GetInt("GOOGLE ADS ENABLED"));
 		Assert.Equal(60, PlayerPrefs.GetInt("TIME BETWEEN ADS"));
 		Assert.Equal(1, PlayerPrefs.GetInt("AD VERSION"));
+
+		// An ad with no image address is passed over; the ads after it still load.
+		HouseAd[] ads = { new HouseAd { name = "no_image" }, new HouseAd { imageUrl = "https://content.example/ads/house_ad.png", name = "next_ad" } };
+		Game.Find<ManagerAd>("ad_manager").StartCoroutine(AdImageCache.GetInstance().FetchImage(ads));
+		Game.Play("wait 1");
+		Assert.True(File.Exists(Path.Combine(data, "DrabenexAds", "next_ad.sprite")));
 		Game.NoExceptions();
 	}
 

@@ -33,8 +33,8 @@ public class AdImageCache
     }
 
     /// <summary>
-    /// The first ad that already has an image, a texture or no URL stops the whole loop, and so
-    /// does a download error, so later ads are skipped and no notification is posted.
+    /// An ad that already has an image, a texture or no URL is skipped. A download error stops the
+    /// whole loop, so later ads are skipped and no notification is posted.
     /// </summary>
     public IEnumerator FetchImage( HouseAd[] houseAds )
     {
@@ -42,7 +42,7 @@ public class AdImageCache
         {
             if( ad.GetTexture() != null || ad.image != null || ad.imageUrl == null )
             {
-                yield break;
+                continue;
             }
 
             WWW www = new WWW( ad.imageUrl );
