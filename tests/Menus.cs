@@ -172,6 +172,9 @@ public class Menus
 	{
 		Game.Start();
 		Game.Play("wait 3");
+		// Under the options menu the panel's buttons take no input.
+		Game.Play("click start_menu/options_button", "wait 1.5", "click start_menu/GameCenterExpand/GCLeaderboards", "key Escape", "wait 1");
+		Assert.DoesNotContain("Play Games leaderboards:", Game.Output);
 		Animation panel = Game.Find<Animation>("start_menu/GameCenterExpand");
 		Game.Play("click start_menu/GameCenterButton");
 		Assert.True(panel.IsPlaying("GameCenterExpandIntro"));

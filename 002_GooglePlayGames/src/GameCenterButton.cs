@@ -49,9 +49,7 @@ public class GameCenterButton : MonoBehaviour
         m_Helper.Error_Assert(m_GameCenterExpand, "Cant find game center expand button");
         m_GameCenterAchivements = GameObject.Find("GCAchievements");
         m_Helper.Error_Assert(m_GameCenterAchivements, "Cant find game center achivements button");
-        // Looks up GCAchievements again, so the leaderboards field refers to the same object as
-        // the achievements one.
-        m_GameCenterLeaderBoards = GameObject.Find("GCAchievements");
+        m_GameCenterLeaderBoards = GameObject.Find("GCLeaderboards");
         m_Helper.Error_Assert(m_GameCenterLeaderBoards, "Cant find game center leaderboards button");
     }
 
