@@ -43,7 +43,8 @@ public class ManagerAd : MonoBehaviour
         NotificationCenter.DefaultCenter().AddObserver( gameObject, "ExitToMenuWithInterstitial" );
 
         // I am tempted to make the menu ad a completely standalone object where we don't have to reference it through the manager, we'll see.
-        MenuAd = transform.Find("DrabenexAdHolder").GetComponent<DrabenexAd>();
+        Transform adHolder = transform.Find("DrabenexAdHolder");
+        MenuAd = adHolder != null ? adHolder.GetComponent<DrabenexAd>() : null;
         // Without the banner holder the method returns here, so ad preferences are never fetched
         // and no interstitial is requested.
         if( MenuAd == null )
