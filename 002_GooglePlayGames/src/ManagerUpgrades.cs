@@ -200,8 +200,9 @@ public class ManagerUpgrades : MonoBehaviour
     
     private IEnumerator LazerCrossed()
     {
-		// m_EyeBall is only set once MultiplierEffects gets past its lookups. Before that, this
-		// dereference throws.
+		// m_EyeBall is only set once MultiplierEffects gets past its lookups; until then there is
+		// nothing to animate.
+		if( null == m_EyeBall ){ yield break; }
 		Transform eyeMonster = m_EyeBall.transform.FindChild("eye_monster");
         if( null == eyeMonster ){ yield break; }
         
@@ -243,7 +244,7 @@ public class ManagerUpgrades : MonoBehaviour
 			emitter.gameObject.particleEmitter.emit = true;
 		}
 
-		m_Lazer.animation.Play("lazercrossed");
+		if( m_Lazer ){ m_Lazer.animation.Play("lazercrossed"); }
         yield return new WaitForSeconds(2.5f);
     }
     
@@ -252,6 +253,7 @@ public class ManagerUpgrades : MonoBehaviour
 		// The multiplier is marked inactive before the outro, so checks during the animation
 		// already see it off.
 		m_MultActive = false;
+		if( null == m_EyeBall ){ yield break; }
 		Transform eyeMonster = m_EyeBall.transform.FindChild("eye_monster");
 		if( null == eyeMonster )
 		{
