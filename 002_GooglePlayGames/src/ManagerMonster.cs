@@ -312,7 +312,7 @@ public class ManagerMonster : MonoBehaviour
 		
 		iTween.Resume(gameObject);
 		
-		if ( (bool)m_PowerChild) {
+		if ( (bool)m_PowerChild && m_PowerChild.active) {
 			if ( true == GameVariables.GetInstance().GetZombieHump() )
 			{
 				m_AudioMan.PlayClip("Grunt", 0.6f, false, true);
