@@ -79,6 +79,7 @@ public class ButtonUpgrades : MonoBehaviour {
 	}
 	IEnumerator StoreClicked() {
 		string t_animation = "upgrades_burst";
+		this.animation[t_animation].speed = 1f;
 		gameObject.animation.Play(t_animation);
 		ParticleRenderer t_partical = m_Particle.GetComponent<ParticleRenderer>();
 		if(null != t_partical)
