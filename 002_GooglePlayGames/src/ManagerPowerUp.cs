@@ -309,7 +309,7 @@ public class ManagerPowerUp : MonoBehaviour {
         if(m_PowerUp)
         {
             iTween.MoveTo(m_PowerUp, iTween.Hash("time", .5f, "y", -60f, "easetype", iTween.EaseType.linear,
-                "islocal", true, "oncomplete", "KeepPowerUpInFront", "oncompletetarget", m_PowerUp));
+                "islocal", true, "oncomplete", "KeepPowerUpInFront", "oncompletetarget", gameObject));
         }
     }
     
