@@ -21,8 +21,7 @@ public class NewPacksList : MonoBehaviour {
         WWW TestConnection = new WWW(StoreURL + m_ConnectionText);
         yield return TestConnection;
         if(TestConnection.text == "We Connected") {
-            // This request uses the bare file name without StoreURL.
-            WWW FileToLoad = new WWW(m_FileName);
+            WWW FileToLoad = new WWW(StoreURL + m_FileName);
             yield return FileToLoad;
             if(UnityEngine.Application.platform == RuntimePlatform.IPhonePlayer) {
             }
