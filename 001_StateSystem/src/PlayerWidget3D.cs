@@ -90,7 +90,6 @@ public class PlayerWidget3D : MonoBehaviour
         yield return www;
         if (www.error != null)
         {
-            Debug.LogError("*****CANT LOAD PICTURE***** " + www.error);
             yield break;
         }
 
