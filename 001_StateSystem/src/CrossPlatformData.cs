@@ -18,7 +18,7 @@ public class CrossPlatformData : MonoBehaviour
 		Classic
 	}
 	
-	private static CrossPlatformData DefaultCPU;
+	private static CrossPlatformData m_Instance;
 	
 	private bool m_bDebugChallengeOutput = false;
 
@@ -27,7 +27,7 @@ public class CrossPlatformData : MonoBehaviour
     private string[] Upgrades;
 
     // iOS Data
-    private iOSAchievementData Iosad = new iOSAchievementData();
+    private iOSAchievementData m_AchievementData = new iOSAchievementData();
 
     #region Accessors
 
@@ -90,13 +90,13 @@ public class CrossPlatformData : MonoBehaviour
 	{
 		// The implicit Unity bool check also treats a destroyed component as missing. Find returns
 		// null if the CrossPlatformUtils object is absent, and the GetComponent call then throws.
-		if (!DefaultCPU)
+		if (!m_Instance)
 		{
-			DefaultCPU = GameObject.Find("CrossPlatformUtils").GetComponent<CrossPlatformData>();
-            DefaultCPU.Init();
+			m_Instance = GameObject.Find("CrossPlatformUtils").GetComponent<CrossPlatformData>();
+            m_Instance.Init();
 		}
 		
-		return DefaultCPU;
+		return m_Instance;
 	}
     #endregion
 	
@@ -127,16 +127,16 @@ public class CrossPlatformData : MonoBehaviour
         AvatarLocations = new string[PlayerCount];
         Upgrades = new string[PlayerCount];
 
-        for (int playerCount = 0; playerCount < PlayerCount; playerCount++)
+        for (int playerIndex = 0; playerIndex < PlayerCount; playerIndex++)
         {
-            AvatarLocations[playerCount] = string.Empty;
-            Upgrades[playerCount] = string.Empty;
+            AvatarLocations[playerIndex] = string.Empty;
+            Upgrades[playerIndex] = string.Empty;
         }
 
         TextAsset xml = Resources.Load("CrossplatformData/iOSAchievementValues") as TextAsset;
         if (xml != null)
         {
-            Iosad.DeserializeObject(xml);
+            m_AchievementData.DeserializeObject(xml);
         }
         else
         {
@@ -241,7 +241,7 @@ public class CrossPlatformData : MonoBehaviour
 
 		//Get our achievement limit
         int AchievementLimit = -1;
-		Iosad.AchievementLimits.TryGetValue(AchievementName, out AchievementLimit);
+		m_AchievementData.AchievementLimits.TryGetValue(AchievementName, out AchievementLimit);
 		
         // A missing name leaves the limit at 0 after TryGetValue, so unknown achievements fall
         // into the warning branch.
@@ -294,8 +294,8 @@ public class CrossPlatformData : MonoBehaviour
             for (int CurrentAchievement = 0; CurrentAchievement < loadedData.Achievement.Length; CurrentAchievement++)
             {
                 // Add throws on a repeated name, so every achievement name in the XML must be
-                // unique. The value is truncated to an int.
-                AchievementLimits.Add(loadedData.Achievement[CurrentAchievement].t, (int)(loadedData.Achievement[CurrentAchievement].v));
+                // unique.
+                AchievementLimits.Add(loadedData.Achievement[CurrentAchievement].t, loadedData.Achievement[CurrentAchievement].v);
             }
         }
     }
