@@ -116,9 +116,8 @@ public class BundleInfoBindings
 	{
 		// The second-to-last path segment is taken, so a path like "/Work/my_game/Assets" gives
 		// "my_game". Fewer than two segments would throw.
-		string[] a = Application.dataPath.Split( new char[] {'/'} );
-		string result = a[ a.Length -2];
-		return result;
+		string[] pathParts = Application.dataPath.Split( new char[] {'/'} );
+		return pathParts[ pathParts.Length -2];
 	}
 
 

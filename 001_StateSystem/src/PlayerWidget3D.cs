@@ -93,10 +93,10 @@ public class PlayerWidget3D : MonoBehaviour
             yield break;
         }
 
-        Transform litChild = transform.FindChild("PlayerPhotoGeneric3D");
-        if (litChild)
+        Transform tPhoto = transform.FindChild("PlayerPhotoGeneric3D");
+        if (tPhoto)
         {
-            litChild.renderer.material.mainTexture = www.texture;
+            tPhoto.renderer.material.mainTexture = www.texture;
         }
         else
         {

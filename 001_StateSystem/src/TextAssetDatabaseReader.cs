@@ -23,12 +23,12 @@ public class TextAssetDatabaseReader
         try
         {
 
-            // If the resource is missing, localizeFile is null and the exception below turns that
+            // If the resource is missing, databaseFile is null and the exception below turns that
             // into a false return.
-            TextAsset localizeFile = (TextAsset)Resources.Load(sFilename, typeof(TextAsset));
+            TextAsset databaseFile = (TextAsset)Resources.Load(sFilename, typeof(TextAsset));
 
             // Splitting only on '\n' leaves '\r' on CRLF lines; the Trim calls later remove it.
-            String[] strArr = localizeFile.text.Split('\n');
+            String[] strArr = databaseFile.text.Split('\n');
             for (int i = 0; i < strArr.Length; ++i)
             {
                 // Blank lines are skipped, a lone '\r' of a CRLF file too.
@@ -52,8 +52,7 @@ public class TextAssetDatabaseReader
         }
         catch (Exception e)
         {
-            var sMessage = e.ToString();
-            Debug.LogError("Error reading TextAsset Database: " + sMessage);
+            Debug.LogError("Error reading TextAsset Database: " + e.ToString());
             return false;
         }
         return true;

@@ -14,8 +14,8 @@ public class UVScroller : MonoBehaviour
 	{
 		// Time.time grows without bound, so the offset grows too; with ScrollSpeed 0.1 and Xoffset
 		// 1, after 10 seconds the X offset is 1.0.
-		float ot = (Time.time * ScrollSpeed);
-		renderer.material.SetTextureOffset("_MainTex", new Vector2(Xoffset * ot , Yoffset * ot));
+		float offset = (Time.time * ScrollSpeed);
+		renderer.material.SetTextureOffset("_MainTex", new Vector2(Xoffset * offset , Yoffset * offset));
 		
 	}
 }
