@@ -36,7 +36,7 @@ public class ConsoleWindow
 	#region Methods
 	public static void SwitchVisibility()
 	{
-		ConsoleWindow tmp = GetInstance();
+		GetInstance();
 
 		// The flag flips even when no console object exists, so the state can be toggled in
 		// release builds without any effect on screen.
@@ -50,7 +50,7 @@ public class ConsoleWindow
 	
 	public static void CheckOrientation()
 	{
-		ConsoleWindow tmp = GetInstance();
+		GetInstance();
 		if( Application.platform == RuntimePlatform.IPhonePlayer )
 		{
 			// On iPhone, turning to landscape right shows the console and turning to landscape
