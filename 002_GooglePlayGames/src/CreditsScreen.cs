@@ -21,7 +21,7 @@ public class CreditsScreen : MonoBehaviour
 		// The main camera is turned off while the credits run and turned back on in
 		// LeaveCreditsScreen.
 		MainCamera = Camera.mainCamera;
-		if((Object)MainCamera!=(Object)null)
+		if(MainCamera!=null)
 		{
 			MainCamera.enabled = false;	
 		}
@@ -117,7 +117,7 @@ public class CreditsScreen : MonoBehaviour
 	
     public void LeaveCreditsScreen()
     {
-        if ((Object)MainCamera != (Object)null)
+        if (MainCamera != null)
         {
             MainCamera.enabled = true;	
         }

@@ -140,7 +140,7 @@ public class DrabenexAchievementManager
         if (AchievementIds.TryGetValue(achievementKey, out drabenexAchievement))
         {
             double percentComplete = (incrementValue / drabenexAchievement.NumSteps) * 100;
-            bool folound = false;
+            bool found = false;
             foreach (var item in m_Achievements)
             {
                 // Matching is by service id string, so two enum values sharing an id would share
@@ -149,13 +149,13 @@ public class DrabenexAchievementManager
                 {
                     percentComplete += item.percentCompleted;
                     item.percentCompleted = percentComplete;
-                    folound = true;
+                    found = true;
                     break;
                 }
             }
             // When no cached entry exists, one is added holding just this increment's percent, so
             // later calls accumulate from it.
-            if(folound == false)
+            if(found == false)
             {
                 AddAchievementToCache(drabenexAchievement, percentComplete);
             }

@@ -185,11 +185,7 @@ public class DrabenexAd : MonoBehaviour
         // This assumes at least one ad is queued, because the cycle only starts with the first
         // add.
         HouseAd currentAd = m_DrabenexAds[m_CurrentAdIndex];
-		string url = string.Empty;
-
-        url = currentAd.androidRedirectUrl;
-
-        Application.OpenURL( url );
+        Application.OpenURL( currentAd.androidRedirectUrl );
 	}
 
 	public void OnMouseMove()

@@ -170,15 +170,15 @@ public class GameVariables : MonoBehaviour
         m_GameHelper.Error_Assert(m_GuiParent, "no gui parent found in game var");
         // Each path is relative to the GUI object, so the child hierarchy names must match
         // exactly.
-        Transform momo = m_GuiParent.transform.FindChild("generic_textbox");
-        m_GameHelper.Error_Assert(momo, "no generic text box transform in game var");
-        m_GenericTextbox = momo.gameObject;
+        Transform t_guiChild = m_GuiParent.transform.FindChild("generic_textbox");
+        m_GameHelper.Error_Assert(t_guiChild, "no generic text box transform in game var");
+        m_GenericTextbox = t_guiChild.gameObject;
         m_GameHelper.Error_Assert(m_GenericTextbox, "no generic text box in game var");
 
-        momo = m_GuiParent.transform.FindChild("player_widget_3d/PlayerWidget3D");
-        m_GameHelper.Error_Assert(momo, "no generic player widget transform in game var");
+        t_guiChild = m_GuiParent.transform.FindChild("player_widget_3d/PlayerWidget3D");
+        m_GameHelper.Error_Assert(t_guiChild, "no generic player widget transform in game var");
 
-        m_PlayerWidget = momo.gameObject;
+        m_PlayerWidget = t_guiChild.gameObject;
         m_GameHelper.Error_Assert(m_PlayerWidget, "no player widget in game var");
 
         GameObject board = GameObject.Find("game_board");

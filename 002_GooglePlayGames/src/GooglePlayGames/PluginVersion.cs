@@ -9,7 +9,7 @@ namespace GooglePlayGames{
      * Use for debugging purposes to track the installed version when
      * developers report issues.
      */
-    public const int VersionInt = 2321;
+    public const int VersionInt = 0x0911;
 
     /**
      * The version of this Google4Unity plugin in string form.
