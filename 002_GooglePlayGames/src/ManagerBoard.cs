@@ -811,7 +811,7 @@ public class ManagerBoard : MonoBehaviour
 
         // Walks up the column. Every empty slot pulls down the nearest box above it; the walk
         // stops once no box is left above.
-        while ((bool) _currentSlot)
+        while (_currentSlot)
         {
             //if there isnt a box , get the next available and drop it down
             m_BoxToDrop = _currentSlot.GetBox();

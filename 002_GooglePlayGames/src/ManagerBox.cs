@@ -129,7 +129,7 @@ public class ManagerBox : MonoBehaviour
 		// Show score on canvas!!!
 		Transform t_Points = t_boxFx.transform.FindChild("points/text_100");
 		// Prefabs without the points text simply show no number instead of failing.
-		if ((bool)t_Points) {
+		if (t_Points) {
 			t_Points.GetComponent<TextMesh>().text = _score.ToString();
 		}
 		

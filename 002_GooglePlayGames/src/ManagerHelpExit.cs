@@ -59,12 +59,12 @@ public class ManagerHelpExit : MonoBehaviour
 		m_GameHelper.Error_Assert( m_HelpExitParent, "cant find help and exit parent object" );
 		
 		Transform t_button = m_HelpExitParent.transform.FindChild( "help_button" );
-		if ((bool)t_button) {
+		if (t_button) {
 			m_HelpButton = t_button.gameObject;
 		}
 		
 		t_button = m_HelpExitParent.transform.FindChild( "exit_button" );
-		if ((bool)t_button) {
+		if (t_button) {
 			m_ExitButton = t_button.gameObject;
 		}
 		
@@ -155,11 +155,11 @@ public class ManagerHelpExit : MonoBehaviour
 		
 		// m_ResumeButton is only assigned from the help prefab, so it being set means the help
 		// screen is open.
-		if ( (bool)m_ResumeButton )
+		if ( m_ResumeButton )
 		{// This is the help button as Resume is in the help prefab only.
 			StartCoroutine( DoneClickedFX() );
 		}
-		else if ( (bool)m_ExitPrompt )
+		else if ( m_ExitPrompt )
 		{// this is the confirmaion as the exit button has been clicked.
 			CancelQuit();
 		}
@@ -171,7 +171,7 @@ public class ManagerHelpExit : MonoBehaviour
 	
 	IEnumerator DoneClickedFX()
 	{
-		if ((bool)m_ResumeButton) {
+		if (m_ResumeButton) {
 			m_ResumeButton.DisableInput();
 		}
 		
@@ -179,7 +179,7 @@ public class ManagerHelpExit : MonoBehaviour
 		StopCoroutine( "HelpTimeOut" );
 		
 		Transform t_helpScreen = m_HelpScreen.transform.FindChild( "help_box" );
-		if ((bool)t_helpScreen) {
+		if (t_helpScreen) {
 			JALBEVIOAudioManager.GetInstance().PlayClip("HelpSlideOut", 0.7f);
 			
 			string t_clip = "help_box_outro";

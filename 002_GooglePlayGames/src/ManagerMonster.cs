@@ -220,7 +220,7 @@ public class ManagerMonster : MonoBehaviour
 		m_HasPowerUp = m_PowerUpMan.SpawnPowerUp( gameObject );
 		if ( m_HasPowerUp ) 
 		{
-			if ( (bool)m_PowerChild ) {
+			if ( m_PowerChild ) {
 				PowerUp();
 			}
 		}
@@ -239,7 +239,7 @@ public class ManagerMonster : MonoBehaviour
 	{
 		m_FallingChild.SetActiveRecursively(true);
 		m_IdleChild.SetActiveRecursively(false);
-		if ( (bool)m_PowerChild ) {
+		if ( m_PowerChild ) {
 			m_PowerChild.SetActiveRecursively(false);
 			
 			if (m_AudioMan.IsClipPlaying ("Grunt")) {
@@ -251,7 +251,7 @@ public class ManagerMonster : MonoBehaviour
 	public void Idle()
 	{
 		// The Powerup child is optional, so every use of it checks for it first.
-		if ( m_HasPowerUp && (bool)m_PowerChild )
+		if ( m_HasPowerUp && m_PowerChild )
 		{
 			PowerUp();
 		}
@@ -259,7 +259,7 @@ public class ManagerMonster : MonoBehaviour
 		{
 			m_IdleChild.SetActiveRecursively(true);
 			m_FallingChild.SetActiveRecursively(false);
-			if ( (bool)m_PowerChild ) {
+			if ( m_PowerChild ) {
 				m_PowerChild.SetActiveRecursively(false);
 				
 				if (m_AudioMan.IsClipPlaying ("Grunt")) {
@@ -312,7 +312,7 @@ public class ManagerMonster : MonoBehaviour
 		
 		iTween.Resume(gameObject);
 		
-		if ( (bool)m_PowerChild && m_PowerChild.active) {
+		if ( m_PowerChild && m_PowerChild.active) {
 			if ( true == GameVariables.GetInstance().GetZombieHump() )
 			{
 				m_AudioMan.PlayClip("Grunt", 0.6f, false, true);
