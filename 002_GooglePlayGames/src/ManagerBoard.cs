@@ -418,16 +418,16 @@ public class ManagerBoard : MonoBehaviour
         else
             numToCreate = m_GridHeight * m_GridWidth;
         
-        List<int> encountered = GetRandomBoxTypes(false);
+        List<int> boxTypes = GetRandomBoxTypes(false);
         int createTotal = 0;
         int minPerType = GameVariables.GetInstance().GetMinBoxesPerType();
-        for (int i = 0; i < encountered.Count; ++i)
+        for (int i = 0; i < boxTypes.Count; ++i)
         {
             for (int j = 0; j < minPerType; ++j)
             {
                 // Every type gets minPerType boxes first, so no chosen colour is missing from the
                 // board.
-                StartCoroutine("CreateBox", encountered[i]);
+                StartCoroutine("CreateBox", boxTypes[i]);
                 createTotal++;
             }
         }
@@ -436,8 +436,8 @@ public class ManagerBoard : MonoBehaviour
         
         for (int i = 0; i < numToCreate; ++i)
         {
-            int current = UnityEngine.Random.Range(0, encountered.Count);
-            StartCoroutine("CreateBox", encountered[current]);
+            int current = UnityEngine.Random.Range(0, boxTypes.Count);
+            StartCoroutine("CreateBox", boxTypes[current]);
         }
     }
     public void CreateMonsters()
@@ -805,8 +805,6 @@ public class ManagerBoard : MonoBehaviour
 
     private void SearchForBoxToDrop(ManagerSlots _currentSlot)
     {
-        int slotAdjustment = 1;
-
         m_BoxToDrop = null;
 
         // Walks up the column. Every empty slot pulls down the nearest box above it; the walk
@@ -826,7 +824,7 @@ public class ManagerBoard : MonoBehaviour
                 m_BoxToDrop = null;
             }
 
-            _currentSlot = GetSlot(_currentSlot.Get_iX(), _currentSlot.Get_iY() + slotAdjustment);
+            _currentSlot = GetSlot(_currentSlot.Get_iX(), _currentSlot.Get_iY() + ONE_SLOT);
         }
     }
 
@@ -1161,8 +1159,7 @@ public class ManagerBoard : MonoBehaviour
 
             if (i < toBeFilledTotal)
             {
-                int typeAdj = UnityEngine.Random.Range(0, m_BoxTypesLeft.Count);
-                StartCoroutine("CreateBox", m_BoxTypesLeft[typeAdj]);
+                StartCoroutine("CreateBox", m_BoxTypesLeft[UnityEngine.Random.Range(0, m_BoxTypesLeft.Count)]);
                 newBox = m_vBoxes[m_vBoxes.Count - 1];
                 m_vBoxesForFill.Add(newBox);
 
@@ -1658,16 +1655,16 @@ public class ManagerBoard : MonoBehaviour
         
         ManagerSlots foundSlot = null;
         //find the first box type on the board
-        int firstType = 0;
+        int firstSlotIndex = 0;
         ManagerSlots nextMatch = null;
 
         // Finds the first box whose type appears somewhere else. That other box is then swapped
         // with a box next to the first one, making them adjacent.
-        for (firstType = 0; firstType < m_vSlots.Count; ++firstType)
+        for (firstSlotIndex = 0; firstSlotIndex < m_vSlots.Count; ++firstSlotIndex)
         {
-            if (m_vSlots[firstType].GetBox())
+            if (m_vSlots[firstSlotIndex].GetBox())
             {
-                foundSlot = FindMatchingBoxType(firstType);
+                foundSlot = FindMatchingBoxType(firstSlotIndex);
                 
                 if (null != foundSlot)
                     break;
@@ -1676,14 +1673,14 @@ public class ManagerBoard : MonoBehaviour
         }
         
         // No type occurs twice, so no pair can be made and the end-of-move checks run instead.
-        if (firstType >= m_vSlots.Count)
+        if (firstSlotIndex >= m_vSlots.Count)
         {
             Debug.Log("cant find match to make");
             DoneClearingBoxes(false);
             return;
         }
         
-        nextMatch = FindConnectingSlot(m_vSlots[firstType]);
+        nextMatch = FindConnectingSlot(m_vSlots[firstSlotIndex]);
 
         if (null == nextMatch)
         {
@@ -1998,7 +1995,7 @@ public class ManagerBoard : MonoBehaviour
         return m_vCrossBombSlots;
     }
 
-    private void SubCrossBomb(ManagerSlots _currentSlot, int _left, int _right)
+    private void SubCrossBomb(ManagerSlots _currentSlot, int _stepX, int _stepY)
     {
         if (null == _currentSlot)
             return;
@@ -2007,9 +2004,9 @@ public class ManagerBoard : MonoBehaviour
             m_vCrossBombSlots.Add(_currentSlot);
 
         // Follows one direction until GetSlot returns null at the board edge.
-        ManagerSlots temp = GetSlot(_currentSlot.Get_iX() + _left, _currentSlot.Get_iY() + _right);
+        ManagerSlots nextSlot = GetSlot(_currentSlot.Get_iX() + _stepX, _currentSlot.Get_iY() + _stepY);
         
-        SubCrossBomb(temp, _left, _right);
+        SubCrossBomb(nextSlot, _stepX, _stepY);
     }
 
     public int GetNumMonstersLeft()
