@@ -69,18 +69,18 @@ public class ManagerRound : MonoBehaviour {
             {
                 DrabenexAchievementManager.GetInstance().IncrementProgress(DrabenexAchievementManager.DrabenexAchievementId.MONSTER_SQUAD, 1);
             }
-            else if (m_CurrentRound == 12 && ManagerScore.GetInstance().GetScore() >= 500000) 
+            else if (m_CurrentRound == m_MaxRounds && ManagerScore.GetInstance().GetScore() >= 500000) 
             {
                 DrabenexAchievementManager.GetInstance().IncrementProgress(DrabenexAchievementManager.DrabenexAchievementId.ALL_OUTTA_BUBBLEGUM, 1);
             }
-            if(m_CurrentRound == 12 && !m_UsedShuffle)
+            if(m_CurrentRound == m_MaxRounds && !m_UsedShuffle)
             {
                 DrabenexAchievementManager.GetInstance().IncrementProgress(DrabenexAchievementManager.DrabenexAchievementId.NIGHT_SHUFFLING_DEAD, 1);
             }
         }
         else
         {
-            if(m_CurrentRound == 12 && !m_UsedCrossBomb)
+            if(m_CurrentRound == m_MaxRounds && !m_UsedCrossBomb)
             {
                 DrabenexAchievementManager.GetInstance().IncrementProgress(DrabenexAchievementManager.DrabenexAchievementId.DIRT_NAP, 1);
             }
@@ -107,7 +107,7 @@ public class ManagerRound : MonoBehaviour {
     /// </summary>
     private void LastLevelCrossBomb()
     {
-        if (m_CurrentRound == 12)
+        if (m_CurrentRound == m_MaxRounds)
         {
             m_UsedCrossBomb = true;
         }
@@ -115,7 +115,7 @@ public class ManagerRound : MonoBehaviour {
 
     private void LastLevelShuffle()
     {
-        if(m_CurrentRound == 12)
+        if(m_CurrentRound == m_MaxRounds)
         {
             m_UsedShuffle = true;
         }
