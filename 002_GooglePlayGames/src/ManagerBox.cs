@@ -175,19 +175,19 @@ public class ManagerBox : MonoBehaviour
 	/// </summary>
 	void GetKids()
 	{
-		Transform t_normalChild = transform.FindChild("normal");
-		if ( null == t_normalChild )
+		Transform t_child = transform.FindChild("normal");
+		if ( null == t_child )
 		{
 			m_GameHelper.Error_Shutdown( "box has no normal kid" );
 		}
-		m_NormalChild = t_normalChild.gameObject;
+		m_NormalChild = t_child.gameObject;
 		
-		t_normalChild = transform.FindChild("lit");
-		if ( null == t_normalChild )
+		t_child = transform.FindChild("lit");
+		if ( null == t_child )
 		{
 			m_GameHelper.Error_Shutdown( "box has no lit kid" );
 		}
-		m_LitChild = t_normalChild.gameObject;
+		m_LitChild = t_child.gameObject;
 	}
 	
 	/// <summary>

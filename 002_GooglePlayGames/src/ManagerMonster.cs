@@ -208,8 +208,6 @@ public class ManagerMonster : MonoBehaviour
 			}
 		}
 		
-		Vector3 t_FXpos = transform.position;
-		t_FXpos.z += m_GameVar.GetBoxClearZOffSet() * 2;
 		/* Remove the object */
 		Destroy( gameObject );
 	}

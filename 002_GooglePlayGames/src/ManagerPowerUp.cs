@@ -224,8 +224,8 @@ public class ManagerPowerUp : MonoBehaviour {
         m_AudioMan.PlayClip("PowerUpDestroy",0.7f,false,false,false,false);
         
         // put effect instead of thingy
-        Vector3 t_temp = m_PowerUp.transform.position + m_GameVar.GetPowerUpDestroyOffset();
-        Instantiate(m_GameVar.GetPowerUpDestroy(),t_temp,Quaternion.identity);
+        Vector3 t_fxPos = m_PowerUp.transform.position + m_GameVar.GetPowerUpDestroyOffset();
+        Instantiate(m_GameVar.GetPowerUpDestroy(),t_fxPos,Quaternion.identity);
         
         t_monster.DropPowerUp();
         t_monster.Idle();
@@ -319,11 +319,11 @@ public class ManagerPowerUp : MonoBehaviour {
     /// </summary>
     private void KeepPowerUpInFront()
     {
-        Vector3 t_temp = m_PowerUp.transform.position;
+        Vector3 t_position = m_PowerUp.transform.position;
         
-        t_temp.z = m_PowerUp.transform.parent.transform.position.z - 10;
+        t_position.z = m_PowerUp.transform.parent.transform.position.z - 10;
         
-        m_PowerUp.transform.position = t_temp;
+        m_PowerUp.transform.position = t_position;
     }
     
     public bool IsPowerUpOnScreen()

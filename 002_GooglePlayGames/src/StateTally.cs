@@ -317,8 +317,8 @@ public class StateTally : StateGameBase
 		m_StateCamera = t_cam.gameObject;
 		Transform t_playCam = t_cams.transform.Find("camera_game_play");
 		t_playCam.gameObject.SetActive(false);
-		Transform t_postCam = t_cams.transform.Find("camera_start_menu");
-		t_postCam.gameObject.SetActive(false);
+		Transform t_startCam = t_cams.transform.Find("camera_start_menu");
+		t_startCam.gameObject.SetActive(false);
 		m_StateCamera.SetActive(true);
     } 
 
